@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Engineer : Part
+{
+	SOLTERELController controller;
+
+	public override void onBackup ()
+	{
+		base.onBackup ();
+
+		print ("engineer onBackup()");
+
+		// The module lookup is cached, so the scan over Modules runs only until a
+		// SOLTERELController has been found once.
+		if (!controller) {
+			foreach (PartModule p in Modules) {
+				if (p is SOLTERELController) {
+					print ("found controller");
+					controller = p as SOLTERELController;
+					break;
+				}
+			}
+		}
+
+		if (!controller) {
+			Debug.LogError ("SOLTERELController module missing on " + name);
+			return;
+		}
+
+		controller.OnBackup ();
+	}
+}
