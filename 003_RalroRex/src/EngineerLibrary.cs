@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace RalroRex {
+namespace LibraryManager {
 	/// <summary>
 	/// Графический элемент, отображения интерфейса.
 	/// </summary>
@@ -25,6 +25,12 @@ namespace RalroRex {
 		
 		/// <summary> Выполнение библиотеки </summary>
 		public virtual void Run(int mapnum, ref ToolStripProgressBar progressbar) { }
+		
+		/// <summary> Выполнение библиотеки для тега MetaIndex карты map </summary>
+		public virtual void Run(Halo3Map.Map.Map map, int MetaIndex) { }
+		
+		/// <summary> Обновление библиотеки для другого тега </summary>
+		public virtual void RefreshTag(Halo3Map.Map.Map map, int MetaIndex) { }
 		
 		/// <summary> Получение имени библиотеки </summary>
 		public string GetName() {

@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Reflection;
 
-namespace RalroRex {
+namespace LibraryManager {
 	/// <summary>
 	/// Загрузчик библиотек.
 	/// </summary>

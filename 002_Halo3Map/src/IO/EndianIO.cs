@@ -23,10 +23,15 @@ namespace Halo3Map.IO
             isfile = true;
         }
 
-        public EndianIO(MemoryStream memorystream, EndianType endianstyle)
+        public EndianIO(Stream memorystream, EndianType endianstyle)
         {
             endiantype = endianstyle;
             s = memorystream;
+        }
+
+        public EndianIO(byte[] buffer, EndianType endianstyle)
+            : this(new MemoryStream(buffer), endianstyle)
+        {
         }
 
         public void Open()
@@ -49,6 +54,11 @@ namespace Halo3Map.IO
             }
 
             isOpen = true;
+        }
+
+        public void SeekTo(int offset)
+        {
+            s.Position = offset;
         }
 
         public void Close()
