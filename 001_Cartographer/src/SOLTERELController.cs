@@ -81,9 +81,7 @@ public class SOLTERELController : PartModule {
 			stage.mass += p.mass;
 			stage.cost += p.partInfo.cost;
 		}
-		// Fuel tanks add to parts a second time here, on top of the count above.
 		if (p is FuelTank) {
-			stage.parts++;
 			stage.fuel += (p as FuelTank).fuel;
 			stage.tankweight += p.mass;
 			stage.fuelMass += p.mass - (p as FuelTank).dryMass;
