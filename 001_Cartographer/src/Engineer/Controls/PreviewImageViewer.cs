@@ -51,9 +51,9 @@ namespace Engineer.Controls
                 using (FileStream injectFile = new FileStream(ofdInject.FileName, FileMode.Open))
                 {
                     BinaryReader injectReader = new BinaryReader(injectFile);
-                    // The 32-bit length goes at offset 52 and the image data at 68, so a
-                    // 20,000-byte file fills offsets 68 to 20,067.
-                    blfStream.Out.BaseStream.Position = 52;
+                    // The 32-bit length goes at offset 64, where mapImage reads it, and the image
+                    // data at 68, so a 20,000-byte file fills offsets 68 to 20,067.
+                    blfStream.Out.BaseStream.Position = 64;
                     blfStream.Out.Write((int)injectFile.Length);
                     blfStream.Out.BaseStream.Position = 68;
                     byte[] imageBytes = new byte[injectFile.Length];
