@@ -186,7 +186,9 @@ public class SOLTERELController : PartModule {
 			// The window removes its own draw handler once this part is no longer the active
 			// engineer or the scene is not the editor.
 			RenderingManager.RemoveFromPostDrawQueue (4, drawGUI);
-			activeEngineer = null;
+			if (activeEngineer == part) {
+				activeEngineer = null;
+			}
 		}
 	}
 
