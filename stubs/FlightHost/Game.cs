@@ -49,7 +49,7 @@ public class BaseEventList : List<BaseEvent>
 
 public class BaseEventData
 {
-	public enum Sender { USER, AUTO }
+	public enum Sender { USER }
 
 	Dictionary<string, object> values = new Dictionary<string, object> ();
 
@@ -128,7 +128,7 @@ public class Part : MonoBehaviour
 
 public class PartModule : MonoBehaviour
 {
-	public enum StartState { None, Editor, PreLaunch, Landed, Flying }
+	public enum StartState { None, Editor, Landed }
 
 	public Part part;
 	public BaseEventList Events;

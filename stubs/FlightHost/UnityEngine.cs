@@ -111,7 +111,7 @@ namespace UnityEngine
 		public static int height = 720;
 	}
 
-	public enum KeyCode { None, B, LeftAlt, RightAlt }
+	public enum KeyCode { B, LeftAlt, RightAlt }
 
 	public static class Input
 	{
