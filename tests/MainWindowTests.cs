@@ -45,10 +45,10 @@ namespace Engineer.Tests
                     Messages.Add((string)text.GetValue(form));
                     form.Close();
                 }
-                else if (Find<ComboBox>(form, "") != null && FileNames.Count > 0)
+                else if (Find<ComboBox>(form, c => c.DropDownStyle == ComboBoxStyle.DropDown) != null && FileNames.Count > 0)
                 {
-                    Find<ComboBox>(form, "").Text = FileNames.Dequeue();
-                    (Find<Button>(form, "Open") ?? Find<Button>(form, "Save")).PerformClick();
+                    Find<ComboBox>(form, c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = FileNames.Dequeue();
+                    Find<Button>(form, b => b.Text == "Open" || b.Text == "Save").PerformClick();
                 }
                 else if (Other != null)
                 {
@@ -59,12 +59,12 @@ namespace Engineer.Tests
             }
         }
 
-        public static T Find<T>(Control parent, string text) where T : Control
+        public static T Find<T>(Control parent, Func<T, bool> match) where T : Control
         {
             foreach (Control c in parent.Controls)
             {
-                if (c is T && (text == "" || c.Text.Replace("&", "") == text)) return (T)c;
-                T found = Find<T>(c, text);
+                if (c is T && match((T)c)) return (T)c;
+                T found = Find<T>(c, match);
                 if (found != null) return found;
             }
             return null;
@@ -129,7 +129,11 @@ namespace Engineer.Tests
             TestMap tm = MapLibraryTests.UghMap(out ughOffset);
             for (int i = 2; i < 8; i++)
                 tm.AddTag("bitm", @"objects\tag" + i, TestMap.BE(i, 0, 0, 0));
-            tm.AddTag("scnr", @"levels\test", new byte[0x500]);
+            byte[] scnr = new byte[0x500];
+            int empty = tm.Append(new byte[4]) + TestMap.Magic;
+            foreach (int at in new[] { 0x3EC, 0x3F8, 0x404, 0x4A8 })
+                TestMap.Put(scnr, at, empty);
+            tm.AddTag("scnr", @"levels\test", scnr);
             return tm.Write(folder + "test.map");
         }
 
@@ -232,8 +236,9 @@ namespace Engineer.Tests
             {
                 main.OpenMap(NineTagMap(folder));
                 Assert.Same(main.previewImageViewer, main.imagePage.Controls[0]);
+                ((TabControl)main.imagePage.Parent).SelectedTab = main.imagePage;
                 dialogs.FileNames.Enqueue(png);
-                Dialogs.Find<Button>(main.previewImageViewer, "Inject").PerformClick();
+                Dialogs.Find<Button>(main.previewImageViewer, b => b.Name == "btnInject").PerformClick();
                 main.previewImageViewer.blfStream.Out.Flush();
                 mapImage mi = new mapImage(blf);
                 mi.Read();
@@ -251,7 +256,7 @@ namespace Engineer.Tests
             {
                 main.OpenMap(map);
                 Assert.Equal(0, main.map.Header.checksum);
-                ((ToolStripMenuItem)Dialogs.Find<MenuStrip>(main, "").Items[0]).DropDownItems[2].PerformClick();
+                ((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems[2].PerformClick();
                 Assert.NotEqual(0, main.map.Header.checksum);
             }
         }
