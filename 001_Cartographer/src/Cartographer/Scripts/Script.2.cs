@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Cartographer.Tags.Scnr;
 using Halo3Map.IO;
 using Halo3Map.Map;
 

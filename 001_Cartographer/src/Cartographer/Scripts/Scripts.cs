@@ -1,7 +1,6 @@
 using System;
 using Halo3Map.Map;
 using Halo3Map.IO;
-using Halo3Map.TagDefinitions;
 
 namespace Cartographer.Scripts
 {

@@ -220,6 +220,35 @@ namespace Cartographer.Scripts
   }
 
   /// <summary>
+  /// Reads parent.globalCount global headers of 40 bytes each from globalsPos, then sorts them by
+  /// Order. It registers itself on parent before reading.
+  /// </summary>
+  public class GlobalList
+  {
+    private Scripts parent;
+    public Int32 GlobalCount { get { return globals.list.Count; } }
+    private GlobalHolder globals;
+    public Global this[Int32 i] { get { return globals[i]; } set { globals[i] = value; } }
+    public GlobalList(Scripts that)
+    {
+      parent = that;
+      parent.globals = this;
+      globals = new GlobalHolder();
+      globals.list = new List<BaseClass>();
+      EndianReader br = parent.br;
+      for (Int32 i = 0; i < parent.globalCount; i++)
+      {
+        br.BaseStream.Position = parent.globalsPos + (i * 40);
+        GlobalHeader gh = new GlobalHeader(br);
+        Global global = new Global(gh, br);
+        global.syntaxStartPos = parent.syntaxPos;
+        globals.list.Add(global);
+      }
+      globals.Sort(SortType.Order);
+    }
+  }
+
+  /// <summary>
   /// These static collections are shared by every script decoded in the process. Flush writes them
   /// out without clearing them.
   /// </summary>
@@ -371,6 +400,69 @@ namespace Cartographer.Scripts
       }
     }
 
+  }
+
+  /// <summary>
+  /// The commands met while decompiling, one per identity, in the order they were first met until
+  /// Sort orders them by identity.
+  /// </summary>
+  public class CommandDatabase
+  {
+    public List<Command> db;
+    public CommandDatabase()
+    {
+      db = new List<Command>();
+    }
+    public void Sort()
+    {
+      db.Sort((x, y) => x.identity.CompareTo(y.identity));
+    }
+  }
+
+  /// <summary>
+  /// Each call adds to the command of that identity the return type and the parameter list, each
+  /// one only if the command has not been seen with it before. The first name given is kept.
+  /// </summary>
+  public class DiscoveredCommands : CommandDatabase
+  {
+    public void Add(Int32 identity, String cmd, Int32 returnType, List<ValueType> children)
+    {
+      Command command = db.Find(c => c.identity == identity);
+      if (command == null)
+      {
+        command = new Command(identity, cmd);
+        db.Add(command);
+      }
+      if (!command.returnTypes.Exists(t => t.number == returnType))
+        command.returnTypes.Add(new ValueType(returnType));
+      if (!command.discoveredParams.Exists(p => SameTypes(p, children)))
+        command.discoveredParams.Add(children);
+    }
+    private static Boolean SameTypes(List<ValueType> x, List<ValueType> y)
+    {
+      if (x.Count != y.Count) return false;
+      for (Int32 i = 0; i < x.Count; i++)
+      {
+        if (x[i].number != y[i].number) return false;
+      }
+      return true;
+    }
+  }
+
+  public class Command
+  {
+    public Int32 identity;
+    public String str;
+    public List<ValueType> returnTypes;
+    public List<List<ValueType>> discoveredParams;
+
+    public Command(Int32 identity, String str)
+    {
+      this.identity = identity;
+      this.str = str;
+      returnTypes = new List<ValueType>();
+      discoveredParams = new List<List<ValueType>>();
+    }
   }
 
   public enum SortType

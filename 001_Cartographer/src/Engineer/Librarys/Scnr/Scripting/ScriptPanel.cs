@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using Halo3Map.Map;
 using Halo3Map.IO;
 using Engineer.Controls;
-using Engineer.Tags;
-using Helpers;
 using Cartographer.Scripts;
 using LibraryManager;
 
@@ -95,6 +93,8 @@ namespace Engineer.Librarys.Scnr.Scripting
                 {
                     scripts.scripts[listViewScripts.SelectedIndices[0]].Decompile();
                     richTextBoxScript.Text = scripts.scripts[listViewScripts.SelectedIndices[0]].scriptText;
+                    // Writes the commands and value types met so far beside the program.
+                    if (Scripts.logDatabase) ScriptDatabase.Flush();
                 }
                 catch
                 {
