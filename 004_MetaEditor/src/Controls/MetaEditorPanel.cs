@@ -63,6 +63,8 @@ namespace MetaEditor.Controls
             base.Dispose(disposing);
         }
 
+        #region Component Designer generated code
+
         private void InitializeComponent()
         {
             this.ribbonClientPanel1 = new DevComponents.DotNetBar.Ribbon.RibbonClientPanel();
@@ -88,5 +90,7 @@ namespace MetaEditor.Controls
             this.Resize += new System.EventHandler(this.MetaEditorPanel_Resize);
             this.ResumeLayout(false);
         }
+
+        #endregion
     }
 }
