@@ -116,24 +116,6 @@ namespace Engineer.Tests
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
-        /// <summary>
-        /// Hands the next modal window (a file dialog, a message box) to answer, from a timer on
-        /// this thread, which ticks inside the window's own message loop.
-        /// </summary>
-        static Timer Answer(Action<Form> answer)
-        {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += delegate
-            {
-                Form modal = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (modal == null) return;
-                timer.Stop();
-                answer(modal);
-            };
-            timer.Start();
-            return timer;
-        }
-
         const string PanelStrings = "\0begin\0sleep\0print\0hello world\0set_real\0ghost\0";
 
         static string PanelMap()
@@ -160,12 +142,12 @@ namespace Engineer.Tests
             Assert.Equal(new[] { "intro dormant void", "tick continuous bool" },
                 list.Items.Cast<ListViewItem>().Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))));
 
-            string shown = null;
-            Timer guard = Answer(f => { shown = f.Text; f.Close(); });
-            list.Items[0].Selected = true;
-            Application.DoEvents();
-            guard.Stop();
-            Assert.Null(shown);
+            using (Dialogs dialogs = new Dialogs())
+            {
+                list.Items[0].Selected = true;
+                Application.DoEvents();
+                Assert.Empty(dialogs.Messages);
+            }
             Assert.Equal("(script dormant intro\n    (begin \n     (sleep 30) \n     (print \"hello world\") \n     (set_real 1.5 ghost)\n    )\n)",
                 All(library).OfType<RichTextBox>().Single().Text);
             string logged = File.ReadAllText(commands);
@@ -224,13 +206,11 @@ namespace Engineer.Tests
             EngineerLibrary patch = Library("Apply Forge Patch");
             Form form = Host(patch);
             Map map = OpenMap(ScenarioMap("\0", new byte[0][], new byte[0][], new byte[0][]));
-            // Types the path into the dialog's file name box and presses Open.
-            Answer(dialog =>
+            using (Dialogs dialogs = new Dialogs())
             {
-                dialog.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                dialog.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
-            });
-            patch.Run(map, 8);
+                dialogs.FileNames.Enqueue(file);
+                patch.Run(map, 8);
+            }
             form.Close();
             map.Close();
 

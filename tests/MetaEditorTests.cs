@@ -140,29 +140,6 @@ public class vehi : H3Tag
             return Own<ComboBox>(reflexive).First();
         }
 
-        /// <summary>
-        /// Runs action; when it opens a dialog, answer is given the dialog's form (and the dialog
-        /// is closed if answer fails).
-        /// </summary>
-        static void Answering(Action action, Action<Form> answer)
-        {
-            Exception failed = null;
-            Timer timer = new Timer();
-            timer.Interval = 200;
-            timer.Tick += delegate
-            {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (dialog == null) return;
-                timer.Stop();
-                try { answer(dialog); }
-                catch (Exception e) { failed = e; dialog.Close(); }
-            };
-            timer.Start();
-            action();
-            timer.Stop();
-            if (failed != null) throw failed;
-        }
-
         [Fact]
         public void LoadNewTag_ShowsALabelledInputPerFieldInOrder()
         {
@@ -265,13 +242,11 @@ public class vehi : H3Tag
             Chooser(parts).SelectedIndex = 1;
             Find<NumericUpDown>(Editors(parts)[0]).First().Value = 301;
 
-            string message = null;
-            Answering(() => Find<Button>(view).First(b => b.Text == "Save").PerformClick(), dialog =>
+            using (Dialogs dialogs = new Dialogs())
             {
-                message = dialog.Text;
-                dialog.Close();
-            });
-            Assert.Equal("Done", message);
+                Find<Button>(view).First(b => b.Text == "Save").PerformClick();
+                Assert.Equal(new[] { "Success" }, dialogs.Messages);
+            }
             map.Close();
 
             map = OpenMap(file);
@@ -324,11 +299,11 @@ public class vehi : H3Tag
             Application.DoEvents();
             MetaEditorPanel panel = Find<MetaEditorPanel>(view).First();
             string file = TestMap.TempFolder() + "shot.jpg";
-            Answering(() => panel.ContextMenuStrip.Items[0].PerformClick(), dialog =>
+            using (Dialogs dialogs = new Dialogs())
             {
-                Find<ComboBox>(dialog).Last(c => c.GetType() == typeof(ComboBox)).Text = file;
-                dialog.AcceptButton.PerformClick();
-            });
+                dialogs.FileNames.Enqueue(file);
+                panel.ContextMenuStrip.Items[0].PerformClick();
+            }
             byte[] bytes = File.ReadAllBytes(file);
             Assert.Equal(new byte[] { 0xFF, 0xD8 }, bytes.Take(2));
             using (Image image = Image.FromFile(file))
