@@ -202,6 +202,27 @@ namespace Engineer.Tests
             Assert.Equal("/other/", AppSettings.Settings.MapFolder);
         }
 
+        class Context : System.ComponentModel.ITypeDescriptorContext
+        {
+            public System.ComponentModel.IContainer Container { get { return null; } }
+            public object Instance { get { return AppSettings.Settings; } }
+            public System.ComponentModel.PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+            public object GetService(Type serviceType) { return null; }
+        }
+
+        [Fact]
+        public void FolderEditor_ReturnsThePickedFolderWithATrailingSeparator()
+        {
+            string folder = TestMap.TempFolder().TrimEnd(Path.DirectorySeparatorChar);
+            using (Dialogs dialogs = new Dialogs())
+            {
+                dialogs.Other = f => { ((Button)f.AcceptButton).PerformClick(); return true; };
+                Assert.Equal(folder + Path.DirectorySeparatorChar, new Halo3Map.Settings.Controls.UIFolderNameEditor().EditValue(new Context(), new Context(), folder));
+            }
+        }
+
         [Fact]
         public void Update_DownloadedThenRefusedByTheZipLicence()
         {
