@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -50,15 +51,18 @@ namespace Engineer.Tests
             }
         }
 
-        public static T Find<T>(Control parent, Func<T, bool> match) where T : Control
+        public static IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)
             {
-                if (c is T && match((T)c)) return (T)c;
-                T found = Find<T>(c, match);
-                if (found != null) return found;
+                yield return c;
+                foreach (Control child in All(c)) yield return child;
             }
-            return null;
+        }
+
+        public static T Find<T>(Control parent, Func<T, bool> match) where T : Control
+        {
+            return All(parent).OfType<T>().FirstOrDefault(match);
         }
 
         /// <summary>

@@ -60,17 +60,9 @@ namespace Engineer.Tests
             return tm.Write(TestMap.TempFolder() + "test.map");
         }
 
-        static Map OpenMap(string file)
-        {
-            Map map = new Map(file);
-            map.Open();
-            map.Read();
-            return map;
-        }
-
         static Scripts ReadScripts(string strings, byte[][] scripts, byte[][] globals, byte[][] syntax)
         {
-            Map map = OpenMap(ScenarioMap(strings, scripts, globals, syntax));
+            Map map = TestMap.Open(ScenarioMap(strings, scripts, globals, syntax));
             Scripts read = new Scripts(map, map.IO.In);
             return read;
         }
@@ -111,11 +103,6 @@ namespace Engineer.Tests
             return form;
         }
 
-        static IEnumerable<Control> All(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-        }
-
         const string PanelStrings = "\0begin\0sleep\0print\0hello world\0set_real\0ghost\0";
 
         static string PanelMap()
@@ -136,9 +123,9 @@ namespace Engineer.Tests
             File.Delete(valueTypes);
             EngineerLibrary library = Library("Script Library");
             Form form = Host(library);
-            Map map = OpenMap(PanelMap());
+            Map map = TestMap.Open(PanelMap());
             library.Run(map, 8);
-            ListView list = All(library).OfType<ListView>().Single();
+            ListView list = Dialogs.All(library).OfType<ListView>().Single();
             Assert.Equal(new[] { "intro dormant void", "tick continuous bool" },
                 list.Items.Cast<ListViewItem>().Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))));
 
@@ -149,7 +136,7 @@ namespace Engineer.Tests
                 Assert.Empty(dialogs.Messages);
             }
             Assert.Equal("(script dormant intro\n    (begin \n     (sleep 30) \n     (print \"hello world\") \n     (set_real 1.5 ghost)\n    )\n)",
-                All(library).OfType<RichTextBox>().Single().Text);
+                Dialogs.All(library).OfType<RichTextBox>().Single().Text);
             string logged = File.ReadAllText(commands);
             Assert.Contains("0\tbegin\n\tvoid\t<void> <void> <void> \n", logged);
             Assert.Contains("5\tsleep\n\tvoid\t<short> \n", logged);
@@ -166,9 +153,9 @@ namespace Engineer.Tests
         {
             EngineerLibrary library = Library("Script Library");
             Form form = Host(library);
-            Map map = OpenMap(ScenarioMap("\0", new byte[0][], new byte[0][], new byte[0][]));
+            Map map = TestMap.Open(ScenarioMap("\0", new byte[0][], new byte[0][], new byte[0][]));
             library.Run(map, 8);
-            WatermarklListView list = All(library).OfType<WatermarklListView>().Single();
+            WatermarklListView list = Dialogs.All(library).OfType<WatermarklListView>().Single();
             list.Refresh();
             Application.DoEvents();
             Assert.Empty(list.Items);
@@ -205,7 +192,7 @@ namespace Engineer.Tests
 
             EngineerLibrary patch = Library("Apply Forge Patch");
             Form form = Host(patch);
-            Map map = OpenMap(ScenarioMap("\0", new byte[0][], new byte[0][], new byte[0][]));
+            Map map = TestMap.Open(ScenarioMap("\0", new byte[0][], new byte[0][], new byte[0][]));
             using (Dialogs dialogs = new Dialogs())
             {
                 dialogs.FileNames.Enqueue(file);

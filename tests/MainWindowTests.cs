@@ -23,7 +23,7 @@ namespace Engineer.Tests
         public MainWindowTests()
         {
             File.Delete(AppSettings.SettingsFile);
-            AppSettings.Settings = new Settings();
+            AppSettings.Load();
         }
 
         public void Dispose()
@@ -34,7 +34,8 @@ namespace Engineer.Tests
 
         static void SaveSettings(Action<Settings> change)
         {
-            AppSettings.Settings = new Settings();
+            File.Delete(AppSettings.SettingsFile);
+            AppSettings.Load();
             change(AppSettings.Settings);
             AppSettings.Save();
         }

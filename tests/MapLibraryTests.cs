@@ -32,10 +32,7 @@ namespace Engineer.Tests
 
         static Map OpenMap(TestMap tm)
         {
-            Map map = new Map(tm.Write(TestMap.TempFolder() + "test.map"));
-            map.Open();
-            map.Read();
-            return map;
+            return TestMap.Open(tm.Write(TestMap.TempFolder() + "test.map"));
         }
 
         [Fact]
@@ -130,13 +127,13 @@ namespace Engineer.Tests
         [Fact]
         public void Settings_SavedAndLoaded()
         {
-            AppSettings.Settings = new Settings();
+            File.Delete(AppSettings.SettingsFile);
+            AppSettings.Load();
             AppSettings.Settings.MapFolder = "/maps/";
             AppSettings.Settings.CheckEvery = Settings.WhenToCheck.Month;
             AppSettings.Settings.LoadMapInfo = false;
             AppSettings.Settings.RecentFiles.Add(new RecentFiles { FilePath = "/maps/a.map" });
             AppSettings.Save();
-            AppSettings.Settings = new Settings();
             AppSettings.Load();
             File.Delete(AppSettings.SettingsFile);
             Assert.Equal("/maps/", AppSettings.Settings.MapFolder);
@@ -150,7 +147,8 @@ namespace Engineer.Tests
         {
             string folder = TestMap.TempFolder();
             Directory.CreateDirectory(folder + "images");
-            AppSettings.Settings = new Settings();
+            File.Delete(AppSettings.SettingsFile);
+            AppSettings.Load();
             AppSettings.Settings.MapFolder = folder;
             string images = folder + "images" + Path.DirectorySeparatorChar;
             Assert.Equal(folder + "images\\term_8.blf", MiscFunctions.GetMapInfoFileName("riverworld", Map_Type.multi_player));
@@ -177,7 +175,6 @@ namespace Engineer.Tests
         {
             mapImage mi = new mapImage(WriteBlf(TestMap.TempFolder() + "m_test.blf", Color.Red));
             mi.Read();
-            Assert.Equal("mapi", mi.chunkName);
             Assert.Equal(new Size(4, 3), mi.image.Size);
             Assert.Equal(Color.Red.ToArgb(), ((Bitmap)mi.image).GetPixel(0, 0).ToArgb());
             mi.InputStream.Close();

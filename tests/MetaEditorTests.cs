@@ -51,14 +51,6 @@ public class vehi : H3Tag
             return tm.Write(TestMap.TempFolder() + "test.map");
         }
 
-        static Map OpenMap(string file)
-        {
-            Map map = new Map(file);
-            map.Open();
-            map.Read();
-            return map;
-        }
-
         /// <summary>
         /// Reads tag i of the map with the given layout, the way the program's SelectTag does.
         /// </summary>
@@ -91,11 +83,7 @@ public class vehi : H3Tag
 
         static IEnumerable<T> Find<T>(Control root) where T : Control
         {
-            foreach (Control c in root.Controls)
-            {
-                if (c is T) yield return (T)c;
-                foreach (T t in Find<T>(c)) yield return t;
-            }
+            return Dialogs.All(root).OfType<T>();
         }
 
         /// <summary>
@@ -145,7 +133,7 @@ public class vehi : H3Tag
         {
             Form form;
             MetaView view = ShowView(out form);
-            Map map = OpenMap(WriteMap());
+            Map map = TestMap.Open(WriteMap());
             view.LoadNewTag(ReadTag(map, 0, TagHandler.GetTag("weap", TagHandler.TagType.HardCoded)));
             Control[] editors = Editors(view);
             Assert.Equal(new[] { "unknown0", "unknown4", "unknown8", "unknown12" }, editors.Select(Text));
@@ -167,7 +155,7 @@ public class vehi : H3Tag
         {
             Form form;
             MetaView view = ShowView(out form);
-            Map map = OpenMap(WriteMap());
+            Map map = TestMap.Open(WriteMap());
             view.LoadNewTag(ReadTag(map, 1, PluginTag()));
             Reflexive seats = (Reflexive)Editors(view)[5];
             Chooser(seats).SelectedIndex = 1;
@@ -192,7 +180,7 @@ public class vehi : H3Tag
         {
             Form form;
             MetaView view = ShowView(out form);
-            Map map = OpenMap(WriteMap());
+            Map map = TestMap.Open(WriteMap());
             view.LoadNewTag(ReadTag(map, 1, PluginTag()));
             MetaEditorPanel panel = Find<MetaEditorPanel>(view).First();
             Control inner = panel.PanelControls[0].Parent;
@@ -227,7 +215,7 @@ public class vehi : H3Tag
             Form form;
             MetaView view = ShowView(out form);
             string file = WriteMap();
-            Map map = OpenMap(file);
+            Map map = TestMap.Open(file);
             H3Tag tag = PluginTag();
             view.LoadNewTag(ReadTag(map, 1, tag));
             Control[] editors = Editors(view);
@@ -249,7 +237,7 @@ public class vehi : H3Tag
             }
             map.Close();
 
-            map = OpenMap(file);
+            map = TestMap.Open(file);
             H3Tag saved = ReadTag(map, 1, (H3Tag)Activator.CreateInstance(tag.GetType()));
             Func<string, object> field = name => saved.GetType().GetField(name).GetValue(saved);
             Assert.Equal(2, Convert.ToInt32(field("team")));
@@ -273,7 +261,7 @@ public class vehi : H3Tag
         {
             Form form;
             MetaView view = ShowView(out form);
-            Map map = OpenMap(WriteMap());
+            Map map = TestMap.Open(WriteMap());
             H3Tag tag = PluginTag();
             view.LoadNewTag(ReadTag(map, 1, tag));
             Control[] editors = Editors(view);
@@ -294,7 +282,7 @@ public class vehi : H3Tag
         {
             Form form;
             MetaView view = ShowView(out form);
-            Map map = OpenMap(WriteMap());
+            Map map = TestMap.Open(WriteMap());
             view.LoadNewTag(ReadTag(map, 1, PluginTag()));
             Application.DoEvents();
             MetaEditorPanel panel = Find<MetaEditorPanel>(view).First();

@@ -78,6 +78,14 @@ namespace Engineer.Tests
             return file;
         }
 
+        public static Halo3Map.Map.Map Open(string file)
+        {
+            Halo3Map.Map.Map map = new Halo3Map.Map.Map(file);
+            map.Open();
+            map.Read();
+            return map;
+        }
+
         public static string TempFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "engineer-tests-" + Guid.NewGuid().ToString("N"));

@@ -10,11 +10,6 @@ namespace Halo3Map.BLF
     {
         public EndianIO InputStream;
 
-        public string headerName;
-        public int headerSize;
-        public string chunkName;
-        public int chunkSize;
-
         public blf(string FilePath)
         {
             InputStream = new EndianIO(FilePath, EndianType.BigEndian);
@@ -23,14 +18,10 @@ namespace Halo3Map.BLF
         public virtual void Read()
         {
             InputStream.Open();
-            InputStream.In.SeekTo(0);
-            headerName = InputStream.In.ReadAsciiString(4);
-            headerSize = InputStream.In.ReadInt32();
-            // The chunk's size counts its 12-byte header too.
-            InputStream.In.SeekTo(headerSize);
-            chunkName = InputStream.In.ReadAsciiString(4);
-            chunkSize = InputStream.In.ReadInt32();
-            // Past the chunk's version and one 4-byte field.
+            // The _blf chunk's size, which counts its 12-byte header too.
+            InputStream.In.SeekTo(4);
+            int headerSize = InputStream.In.ReadInt32();
+            // Past the next chunk's 12-byte header (name, size, version) and one 4-byte field.
             InputStream.In.SeekTo(headerSize + 16);
         }
     }

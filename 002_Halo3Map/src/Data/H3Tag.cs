@@ -10,10 +10,6 @@ namespace Halo3Map.Data
     public class H3Tag : Chunk
     {
         int offset;
-        public int Offset
-        {
-            get { return offset; }
-        }
 
         TagAttribute Attribute
         {

@@ -13,7 +13,6 @@ namespace Engineer
         public static Settings Settings
         {
             get { return settings; }
-            set { settings = value; }
         }
 
         public static string SettingsFile

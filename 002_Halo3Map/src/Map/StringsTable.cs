@@ -11,7 +11,6 @@ namespace Halo3Map.Map
     {
         public void Read(int count, EndianReader br)
         {
-            Clear();
             for (int i = 0; i < count; i++)
                 Add(br.ReadNullTerminatedString());
         }

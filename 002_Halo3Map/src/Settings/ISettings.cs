@@ -4,7 +4,7 @@ using System.Reflection;
 
 /// <summary>
 /// Saves the public read-write properties of a settings class in declaration order: strings,
-/// bools, ints, enums (as their value) and setting lists.
+/// bools, enums (as their value) and setting lists.
 /// </summary>
 public class ISettings
 {
@@ -21,7 +21,6 @@ public class ISettings
             Type t = p.PropertyType;
             if (t == typeof(string)) p.SetValue(this, br.ReadString(), null);
             else if (t == typeof(bool)) p.SetValue(this, br.ReadBoolean(), null);
-            else if (t == typeof(int)) p.SetValue(this, br.ReadInt32(), null);
             else if (t.IsEnum) p.SetValue(this, Enum.ToObject(t, br.ReadInt32()), null);
             else if (t.GetMethod("Read", new Type[] { typeof(BinaryReader) }) != null)
             {
@@ -41,7 +40,6 @@ public class ISettings
             object value = p.GetValue(this, null);
             if (t == typeof(string)) bw.Write((string)value ?? "");
             else if (t == typeof(bool)) bw.Write((bool)value);
-            else if (t == typeof(int)) bw.Write((int)value);
             else if (t.IsEnum) bw.Write(Convert.ToInt32(value));
             else if (t.GetMethod("Write", new Type[] { typeof(BinaryWriter) }) != null)
                 t.GetMethod("Write", new Type[] { typeof(BinaryWriter) }).Invoke(value, new object[] { bw });

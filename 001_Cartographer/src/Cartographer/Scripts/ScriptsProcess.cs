@@ -228,7 +228,7 @@ namespace Cartographer.Scripts
     private Scripts parent;
     public Int32 GlobalCount { get { return globals.list.Count; } }
     private GlobalHolder globals;
-    public Global this[Int32 i] { get { return globals[i]; } set { globals[i] = value; } }
+    public Global this[Int32 i] { get { return globals[i]; } }
     public GlobalList(Scripts that)
     {
       parent = that;
