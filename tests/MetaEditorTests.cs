@@ -29,6 +29,7 @@ public class vehi : H3Tag
     public StringID label;
     public TagReference weapon;
     public byte count;
+    public H3Reflexive<Part> spare;
     public H3Reflexive<Seat> seats;
     [Size(18)] public class Seat : Chunk { public short x; public float y; public H3Reflexive<Part> parts; }
     [Size(4)] public class Part : Chunk { public int id; }
@@ -36,7 +37,7 @@ public class vehi : H3Tag
 
         /// <summary>
         /// Tag 0 a weap (hard-coded layout), tags 1 and 2 vehi (the plugin): the first with two
-        /// seats of one and two parts, the second with one seat of one part.
+        /// seats of one and two parts, the second with one seat of one part; both with no spares.
         /// </summary>
         static string WriteMap()
         {
@@ -46,8 +47,8 @@ public class vehi : H3Tag
             int seats1 = tm.Append(TestMap.BE((short)10, 1.5f, 1, parts0 + TestMap.Magic, 0, (short)20, 2.5f, 2, parts1 + TestMap.Magic, 0));
             int seats2 = tm.Append(TestMap.BE((short)30, 3.5f, 1, parts2 + TestMap.Magic, 0));
             tm.AddTag("weap", @"objects\weapons\gun", TestMap.BE(1, 2, 3, 4));
-            tm.AddTag("vehi", @"objects\vehicles\warthog", TestMap.BE((byte)1, "hog\0\0\0\0\0", 1, "weap", new byte[8], TestMap.Ident(0), (byte)7, 2, seats1 + TestMap.Magic, 0));
-            tm.AddTag("vehi", @"objects\vehicles\mongoose", TestMap.BE((byte)2, "goose\0\0\0", 2, "vehi", new byte[8], TestMap.Ident(1), (byte)3, 1, seats2 + TestMap.Magic, 0));
+            tm.AddTag("vehi", @"objects\vehicles\warthog", TestMap.BE((byte)1, "hog\0\0\0\0\0", 1, "weap", new byte[8], TestMap.Ident(0), (byte)7, 0, 0x5EA7, 0x5EA7, 2, seats1 + TestMap.Magic, 0));
+            tm.AddTag("vehi", @"objects\vehicles\mongoose", TestMap.BE((byte)2, "goose\0\0\0", 2, "vehi", new byte[8], TestMap.Ident(1), (byte)3, 0, 0x5EA7, 0x5EA7, 1, seats2 + TestMap.Magic, 0));
             return tm.Write(TestMap.TempFolder() + "test.map");
         }
 
@@ -142,10 +143,10 @@ public class vehi : H3Tag
 
             view.LoadNewTag(ReadTag(map, 1, PluginTag()));
             editors = Editors(view);
-            Assert.Equal(new[] { "team", "display name", "label", "weapon", "count", "seats" }, editors.Select(Text));
-            Assert.Equal(new[] { typeof(MetaEditor.Controls.Enum), typeof(MetaEditor.Controls.String), typeof(MetaEditor.Controls.StringID), typeof(Ident), typeof(MetaEditor.Controls.Byte), typeof(Reflexive) }, editors.Select(e => e.GetType()));
+            Assert.Equal(new[] { "team", "display name", "label", "weapon", "count", "spare", "seats" }, editors.Select(Text));
+            Assert.Equal(new[] { typeof(MetaEditor.Controls.Enum), typeof(MetaEditor.Controls.String), typeof(MetaEditor.Controls.StringID), typeof(Ident), typeof(MetaEditor.Controls.Byte), typeof(Reflexive), typeof(Reflexive) }, editors.Select(e => e.GetType()));
             Assert.Equal(new[] { "Blue", "hog", "warthog", @"[weap] objects\weapons\gun", "7" }, editors.Take(5).Select(Shown));
-            Assert.Equal(new[] { "Chunk # 0", "Chunk # 1" }, Chooser((Reflexive)editors[5]).Items.Cast<string>());
+            Assert.Equal(new[] { "Chunk # 0", "Chunk # 1" }, Chooser((Reflexive)editors[6]).Items.Cast<string>());
             form.Close();
             map.Close();
         }
@@ -157,7 +158,7 @@ public class vehi : H3Tag
             MetaView view = ShowView(out form);
             Map map = TestMap.Open(WriteMap());
             view.LoadNewTag(ReadTag(map, 1, PluginTag()));
-            Reflexive seats = (Reflexive)Editors(view)[5];
+            Reflexive seats = (Reflexive)Editors(view)[6];
             Chooser(seats).SelectedIndex = 1;
             Control[] fields = Editors(seats);
             Assert.Equal(new[] { "x", "y", "parts" }, fields.Select(Text));
@@ -184,7 +185,7 @@ public class vehi : H3Tag
             view.LoadNewTag(ReadTag(map, 1, PluginTag()));
             MetaEditorPanel panel = Find<MetaEditorPanel>(view).First();
             Control inner = panel.PanelControls[0].Parent;
-            Reflexive seats = (Reflexive)Editors(view)[5];
+            Reflexive seats = (Reflexive)Editors(view)[6];
             Chooser(seats).SelectedIndex = 1;
             Reflexive parts = (Reflexive)Editors(seats)[2];
             Chooser(parts).SelectedIndex = 0;
@@ -223,7 +224,7 @@ public class vehi : H3Tag
             Find<TextBox>(editors[1]).First().Text = "jeep";
             Find<ComboBox>(editors[3]).First().SelectedIndex = 3;
             Find<NumericUpDown>(editors[4]).First().Value = 9;
-            Reflexive seats = (Reflexive)editors[5];
+            Reflexive seats = (Reflexive)editors[6];
             Chooser(seats).SelectedIndex = 1;
             Find<TextBox>(Editors(seats)[1]).First().Text = "-4.25";
             Reflexive parts = (Reflexive)Editors(seats)[2];
@@ -238,6 +239,8 @@ public class vehi : H3Tag
             map.Close();
 
             map = TestMap.Open(file);
+            map.IO.In.SeekTo(map.Index.Metas[1].Offset + 30);
+            Assert.Equal(TestMap.BE(0, 0x5EA7, 0x5EA7), map.IO.In.ReadBytes(12));
             H3Tag saved = ReadTag(map, 1, (H3Tag)Activator.CreateInstance(tag.GetType()));
             Func<string, object> field = name => saved.GetType().GetField(name).GetValue(saved);
             Assert.Equal(2, Convert.ToInt32(field("team")));
@@ -265,7 +268,7 @@ public class vehi : H3Tag
             H3Tag tag = PluginTag();
             view.LoadNewTag(ReadTag(map, 1, tag));
             Control[] editors = Editors(view);
-            Reflexive seats = (Reflexive)editors[5];
+            Reflexive seats = (Reflexive)editors[6];
             Chooser(seats).SelectedIndex = 1;
 
             view.LoadNewTag(ReadTag(map, 2, (H3Tag)Activator.CreateInstance(tag.GetType())));

@@ -150,7 +150,9 @@ namespace Halo3Map.Data
             else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(H3Reflexive<>))
             {
                 // The 12-byte header keeps its last 4 bytes; the blocks go back where they were read.
+                // An editor gives no list for an empty block: its header stays as it is in the map.
                 long header = bw.BaseStream.Position;
+                if (value == null) { bw.BaseStream.Position = header + 12; return; }
                 int count = (int)type.GetProperty("ChunkCount").GetValue(value, null);
                 bw.Write(count);
                 bw.Write((uint)type.GetProperty("Pointer").GetValue(value, null));
