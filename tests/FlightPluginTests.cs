@@ -123,6 +123,10 @@ namespace Engineer.Tests
             g.SendEvent("absEnable");
             g.SendEvent("taxiOff");
             Assert.Equal(new[] { "Disable ABS", "Enable P-Brake", "Enable Taxi Assist" }, b.Events.Where(e => e.active).Select(e => e.guiName));
+
+            AdvancedBrakes onPod = new Part().AddModule<AdvancedBrakes>();
+            onPod.OnStart(PartModule.StartState.Landed);
+            Assert.DoesNotContain(onPod.Events, e => e.active);
         }
 
         [Fact]

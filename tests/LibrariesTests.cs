@@ -175,9 +175,9 @@ namespace Engineer.Tests
         [Fact]
         public void ForgePatch_ReadsTheMapVariantPickedInItsFileDialog()
         {
-            // PlacementInfo reads 96 bytes, so the reader stops 96 bytes into the last slot (at
-            // 320 + 639*84); the tag table starts 16 bytes after that.
-            int tagsAt = 320 + 639 * 84 + 96 + 16;
+            // PlacementInfo reads its 84-byte slot, so the reader stops at the end of the last slot
+            // (at 320 + 639*84); the tag table starts 16 bytes after that.
+            int tagsAt = 320 + 640 * 84 + 16;
             byte[] bytes = new byte[tagsAt + 256 * 12];
             byte[] mapName = new byte[32];
             Encoding.BigEndianUnicode.GetBytes("Island Edit").CopyTo(mapName, 0);
@@ -185,7 +185,7 @@ namespace Engineer.Tests
             TestMap.Put(bytes, 184, "tester");
             for (int at = 200; at < 264; at += 4) TestMap.Put(bytes, at, at);
             TestMap.Put(bytes, 264, 0, 4, 8, -10f, 10f, -20f, 20f, -30f, 30f, 36);
-            for (int i = 0; i < 640; i++) TestMap.Put(bytes, 320 + i * 84, i, 4, 8, i % 256, (float)i, 2f, 3f);
+            for (int i = 0; i < 640; i++) TestMap.Put(bytes, 320 + i * 84, i, 4, 8, i % 256, (float)i, 2f, 3f, 28, 32, 36, 40, 44, 48, 52, 56, 60, 64, 68, 72, 76, 80);
             for (int i = 0; i < 256; i++) TestMap.Put(bytes, tagsAt + i * 12, (short)i, (short)(0x100 + i), 4, 8);
             string file = TestMap.TempFolder() + "variant.mapv";
             File.WriteAllBytes(file, bytes);
@@ -219,6 +219,8 @@ namespace Engineer.Tests
             Assert.Equal(127, Get(placements[639], "tagsIndex"));
             Assert.Equal(639f, Get(placements[639], "X"));
             Assert.Equal(3f, Get(placements[639], "Z"));
+            Assert.Equal(28, Get(placements[639], "unknown28"));
+            Assert.Equal(80, Get(placements[639], "unknown80"));
             System.Collections.IList tags = (System.Collections.IList)Get(patch, "tags");
             Assert.Equal(256, tags.Count);
             Assert.Equal((short)0, Get(tags[0], "Ident"));
@@ -227,13 +229,14 @@ namespace Engineer.Tests
         }
 
         [Fact]
-        public void Decompile_BeginBlocksPutEachCallOnAnIndentedLine_OtherCallsNestInline()
+        public void Decompile_BeginBlocksPutEachCallOnAnIndentedLine_IfBranchesTheirOwnLine_OtherCallsNestInline()
         {
             string s = "\0begin\0wake\0if\0go\0crouch\0";
-            Assert.Equal("(script startup s\n    (begin \n     (wake) \n     (begin \n      (if (go) (crouch))\n     )\n    )\n)", Decompile(s,
+            Assert.Equal("(script startup s\n    (begin \n     (wake) \n     (begin \n      (if (go) \n       (crouch)\n      )\n     )\n    )\n)", Decompile(s,
                 Group(0, 4, 1, End), Word(s, "begin", 2, 2), Group(3, 4, 3, 4), Word(s, "wake", 2, End),
                 Group(0, 4, 5, End), Word(s, "begin", 2, 6), Group(2, 4, 7, End), Word(s, "if", 2, 8),
                 Group(4, 5, 9, 10), Word(s, "go", 2, End), Group(6, 4, 11, End), Word(s, "crouch", 2, End)));
+            Assert.Equal(At(s, "crouch"), new ScriptString("crouch").offset);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
@@ -246,6 +247,10 @@ namespace Engineer.Tests
                     Assert.Equal("Update not installed", main.statusLabel.Text);
                     Assert.False(File.Exists(startup + "update.zip"));
                 }
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try { Assert.Equal(1.1, Updating.GetUpdateInfo().UpdateVersion); }
+                finally { CultureInfo.CurrentCulture = culture; }
             }
             finally
             {

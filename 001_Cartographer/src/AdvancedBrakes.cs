@@ -200,11 +200,13 @@ public class AdvancedBrakes : PartModule {
 		if (part is LandingGear) {
 			g = part as LandingGear;
 		} else {
-			// The taxi events are not hidden here, unlike the ABS and parking events.
+			// The taxi events are hidden too: toggling them would show the ABS and parking events again.
 			Events ["absDisable"].active = false;
 			Events ["absEnable"].active = false;
 			Events ["parkOn"].active = false;
 			Events ["parkOff"].active = false;
+			Events ["taxiOn"].active = false;
+			Events ["taxiOff"].active = false;
 			Debug.Log ("not on landing gear");
 			return;
 		}

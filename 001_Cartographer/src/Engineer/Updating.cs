@@ -19,7 +19,7 @@ namespace Engineer
         public event Xceed.FileSystem.ItemProgressionEventHandler ItemProgressionEventHandler;
         #endregion
         #region "Objects and Variables"
-        public static string ServerUpdatePath = "http://updates.example/Engineer/Updating/";
+        public static string ServerUpdatePath = "https://updates.example/Engineer/Updating/";
         public static string UpdateXmlLocation = ServerUpdatePath + "Update.xml";
 
         private static string localUpdateName = "\\update.zip";
@@ -83,7 +83,7 @@ namespace Engineer
             XmlElement xel = xd.DocumentElement;
 
             XmlNode xn = xel.SelectSingleNode("//Engineer//version");
-            UI.UpdateVersion = double.Parse(xn.InnerText);
+            UI.UpdateVersion = double.Parse(xn.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 
             xn = xel.SelectSingleNode("//Engineer//description");
             UI.UpdateDes = xn.InnerText;

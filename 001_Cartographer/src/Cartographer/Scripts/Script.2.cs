@@ -15,7 +15,7 @@ namespace Cartographer.Scripts
 
         public static void Load(EndianReader br, int size)
         {
-            strings = Encoding.UTF8.GetString(br.ReadBytes(size));
+            strings = Encoding.GetEncoding("iso-8859-1").GetString(br.ReadBytes(size));
         }
     }
 
@@ -55,7 +55,7 @@ namespace Cartographer.Scripts
         public ScriptString(string str)
         {
             text = str;
-            string strings = "";
+            string strings = ScriptStrings.strings;
             offset = strings.IndexOf(str + '\0');
         }
     }

@@ -80,7 +80,7 @@ namespace Cartographer.Scripts
         output = "(";
 
         if (parent == null || parent.identity == 0 || parent.identity == 1 ||
-        (parent.identity == 2 && childCount > 2)) output = "\n" + script.indent + output;
+        (parent.identity == 2 && parent.childCount > 2)) output = "\n" + script.indent + output;
 
         // The +1 skips the newline this group may have put before "(". Only newlines written by
         // its children move the ")" onto its own line.

@@ -133,25 +133,29 @@ namespace Engineer.Xbox
 
         public void SplitHeader(string OutLocation)
         {
-            FileStream HeaderOut = new FileStream(OutLocation, FileMode.Create, FileAccess.Write);
-            BinaryWriter Writer = new BinaryWriter(HeaderOut);
+            using (FileStream HeaderOut = new FileStream(OutLocation, FileMode.Create, FileAccess.Write))
+            {
+                BinaryWriter Writer = new BinaryWriter(HeaderOut);
 
-            io.SeekTo(0);
-            Writer.Write(io.In.ReadBytes(40960));
-            Writer.Flush();
-            Writer.Close();
+                io.SeekTo(0);
+                Writer.Write(io.In.ReadBytes(40960));
+                Writer.Flush();
+                Writer.Close();
+            }
         }
 
         public void MergeHeader(string InLocation)
         {
-            FileStream HeaderIn = new FileStream(InLocation, FileMode.Open, FileAccess.Read);
-            BinaryReader Reader = new BinaryReader(HeaderIn);
+            using (FileStream HeaderIn = new FileStream(InLocation, FileMode.Open, FileAccess.Read))
+            {
+                BinaryReader Reader = new BinaryReader(HeaderIn);
 
-            io.SeekTo(0);
-            // BinaryReader.ReadBytes returns fewer bytes at end of file, so a short file
-            // overwrites only that many leading bytes.
-            io.Out.Write(Reader.ReadBytes(40960));
-            Reader.Close();
+                io.SeekTo(0);
+                // BinaryReader.ReadBytes returns fewer bytes at end of file, so a short file
+                // overwrites only that many leading bytes.
+                io.Out.Write(Reader.ReadBytes(40960));
+                Reader.Close();
+            }
         }
     }
 }

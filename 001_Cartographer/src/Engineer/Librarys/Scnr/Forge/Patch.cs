@@ -75,9 +75,6 @@ namespace Engineer.Librarys.Scnr.Forge
 	    public Single X;
 	    public Single Y;
 	    public Single Z;
-      public Single yaw ;
-      public Single pitch ;
-      public Single roll ;
       public Int32 unknown28;
 	    public Int32 unknown32;
 	    public Int32 unknown36;
@@ -132,6 +129,8 @@ namespace Engineer.Librarys.Scnr.Forge
       {
         EndianIO IOReader = new EndianIO(ofd.FileName, EndianType.BigEndian);
         IOReader.Open();
+        try
+        {
         IOReader.In.BaseStream.Position = 0;
           header = new Header();
           header.Read(IOReader.In); // header
@@ -160,6 +159,11 @@ namespace Engineer.Librarys.Scnr.Forge
           Tag tag = new Tag();
           tag.Read(IOReader.In); // Tags
           tags.Add(tag);
+        }
+        }
+        finally
+        {
+          IOReader.Close();
         }
       }
     }
