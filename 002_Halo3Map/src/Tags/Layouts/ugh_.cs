@@ -66,9 +66,9 @@ namespace Halo3Map.Tags.Layouts
         }
 
         /// <summary>
-        /// The six floats add up to 24 bytes, more than the declared 0x14 (20).
+        /// The six floats add up to the declared 0x18 (24) bytes.
         /// </summary>
-        [Size(0x14)]
+        [Size(0x18)]
         public class Unknown24 : Chunk
         {
             public float unknown;
