@@ -32,7 +32,7 @@ public class vehi : H3Tag
     public H3Reflexive<Part> spare;
     public H3Reflexive<Seat> seats;
     [Size(18)] public class Seat : Chunk { public short x; public float y; public H3Reflexive<Part> parts; }
-    [Size(4)] public class Part : Chunk { public int id; }
+    [Size(8)] public class Part : Chunk { public int id; public StringID name; }
 }";
 
         /// <summary>
@@ -43,7 +43,7 @@ public class vehi : H3Tag
         {
             TestMap tm = new TestMap();
             tm.Strings.AddRange(new[] { "default", "warthog", "mongoose" });
-            int parts0 = tm.Append(TestMap.BE(100)), parts1 = tm.Append(TestMap.BE(200, 201)), parts2 = tm.Append(TestMap.BE(300));
+            int parts0 = tm.Append(TestMap.BE(100, 0)), parts1 = tm.Append(TestMap.BE(200, 1, 201, 2)), parts2 = tm.Append(TestMap.BE(300, 2));
             int seats1 = tm.Append(TestMap.BE((short)10, 1.5f, 1, parts0 + TestMap.Magic, 0, (short)20, 2.5f, 2, parts1 + TestMap.Magic, 0));
             int seats2 = tm.Append(TestMap.BE((short)30, 3.5f, 1, parts2 + TestMap.Magic, 0));
             tm.AddTag("weap", @"objects\weapons\gun", TestMap.BE(1, 2, 3, 4));
@@ -165,13 +165,14 @@ public class vehi : H3Tag
             Assert.Equal(new[] { "20", "2.5" }, fields.Take(2).Select(Shown));
             Reflexive parts = (Reflexive)fields[2];
             Assert.Equal(new[] { "Chunk # 0", "Chunk # 1" }, Chooser(parts).Items.Cast<string>());
+            Chooser(parts).SelectedIndex = 0;
             Chooser(parts).SelectedIndex = 1;
-            Assert.Equal(new[] { "201" }, Editors(parts).Select(Shown));
+            Assert.Equal(new[] { "201", "mongoose" }, Editors(parts).Select(Shown));
 
             Chooser(seats).SelectedIndex = 0;
             Assert.Equal(new[] { "10", "1.5" }, fields.Take(2).Select(Shown));
             Assert.Equal(new[] { "Chunk # 0" }, Chooser(parts).Items.Cast<string>());
-            Assert.Equal(new[] { "100" }, Editors(parts).Select(Shown));
+            Assert.Equal(new[] { "100", "default" }, Editors(parts).Select(Shown));
             form.Close();
             map.Close();
         }
@@ -228,6 +229,8 @@ public class vehi : H3Tag
             Chooser(seats).SelectedIndex = 1;
             Find<TextBox>(Editors(seats)[1]).First().Text = "-4.25";
             Reflexive parts = (Reflexive)Editors(seats)[2];
+            Chooser(parts).SelectedIndex = 0;
+            Find<NumericUpDown>(Editors(parts)[0]).First().Value = 250;
             Chooser(parts).SelectedIndex = 1;
             Find<NumericUpDown>(Editors(parts)[0]).First().Value = 301;
 
@@ -254,7 +257,7 @@ public class vehi : H3Tag
             Func<int, string, object> seat = (i, name) => seatList[i].GetType().GetField(name).GetValue(seatList[i]);
             Assert.Equal(new object[] { (short)10, 1.5f, (short)20, -4.25f }, new[] { seat(0, "x"), seat(0, "y"), seat(1, "x"), seat(1, "y") });
             System.Collections.IList partList = (System.Collections.IList)seat(1, "parts");
-            Assert.Equal(new object[] { 200, 301 }, partList.Cast<object>().Select(p => p.GetType().GetField("id").GetValue(p)));
+            Assert.Equal(new object[] { 250, 301 }, partList.Cast<object>().Select(p => p.GetType().GetField("id").GetValue(p)));
             form.Close();
             map.Close();
         }
@@ -273,7 +276,7 @@ public class vehi : H3Tag
 
             view.LoadNewTag(ReadTag(map, 2, (H3Tag)Activator.CreateInstance(tag.GetType())));
             Assert.Equal(editors, Editors(view));
-            Assert.Equal(new[] { "Green", "goose", @"[vehi] objects\vehicles\warthog", "3" }, new[] { 0, 1, 3, 4 }.Select(i => Shown(editors[i])));
+            Assert.Equal(new[] { "Green", "goose", "mongoose", @"[vehi] objects\vehicles\warthog", "3" }, editors.Take(5).Select(Shown));
             Assert.Equal(new[] { "Chunk # 0" }, Chooser(seats).Items.Cast<string>());
             Assert.Equal(new[] { "30", "3.5" }, Editors(seats).Take(2).Select(Shown));
             form.Close();

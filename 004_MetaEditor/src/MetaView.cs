@@ -340,6 +340,8 @@ namespace MetaEditor
                         TagReference T = (TagReference)Field.GetValue(tag);
                         ((Controls.Ident)control).Reload(T.Ident);
                     }
+                    else if (control.GetType() == typeof(Controls.StringID) && ((Controls.StringID)control).ReturnName() == Field.Name)
+                        ((Controls.StringID)control).Reload(((StringID)Field.GetValue(tag)).Index);
                     else if (control.GetType() == typeof(Controls.Reflexive) && ((Controls.Reflexive)control).ReturnName() == Field.Name)
                     {
                         System.Collections.IList list = (System.Collections.IList)Field.GetValue(tag);
@@ -445,7 +447,9 @@ namespace MetaEditor
                 Bitmap bmp = new Bitmap(metaEditorPanel1.Width, metaEditorPanel1.Height);
                 metaEditorPanel1.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
                 bmp.Save(sfd.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                bmp.Dispose();
             }
+            sfd.Dispose();
         }
 
 

@@ -22,6 +22,8 @@ namespace MetaEditor.Controls
 
         public System.Collections.IList list;
         public Map map;
+        // The record of list whose values the inputs hold, or -1 when they hold none of its.
+        int shownChunk = -1;
 
         protected override void Dispose(bool disposing)
         {
@@ -139,6 +141,7 @@ namespace MetaEditor.Controls
         public void Reload(System.Collections.IList l)
         {
             list = l;
+            shownChunk = -1;
             int selected = this.cmbChunkSelect.SelectedIndex;
             this.cmbChunkSelect.Text = "";
             this.cmbChunkSelect.Items.Clear();
@@ -156,11 +159,15 @@ namespace MetaEditor.Controls
         private void cmbChunkSelect_SelectedIndexChanged_1(object sender, EventArgs e)
         {
             // The first pick builds the inputs. Later picks reuse them and only reload values, so
-            // every record in list is expected to have the same public fields.
+            // every record in list is expected to have the same public fields. The record on screen
+            // is saved first, so its edits are kept.
+            if (shownChunk != -1)
+                Save(shownChunk);
             if (panel2.Controls.Count == 0)
                 LoadControls(cmbChunkSelect.SelectedIndex);
             else
                 LoadChunk(cmbChunkSelect.SelectedIndex);
+            shownChunk = cmbChunkSelect.SelectedIndex;
         }
 
         public void LoadControls(int chunk)
@@ -405,6 +412,8 @@ namespace MetaEditor.Controls
                         Halo3Map.Data.TagReference value = (TagReference)f.GetValue(list[chunk]);
                         ((Ident)c).Reload(value.Ident);
                     }
+                    else if (c.GetType() == typeof(StringID) && ((StringID)c).ReturnName() == f.Name)
+                        ((StringID)c).Reload(((Halo3Map.Data.StringID)f.GetValue(list[chunk])).Index);
                     else if (c.GetType() == typeof(Reflexive) && ((Reflexive)c).ReturnName() == f.Name)
                     {
                         // The nested panel gets the new record's list and resets its own

@@ -69,8 +69,12 @@ namespace MetaEditor.Controls
             map = Map;
             InitializeComponent();
             label1.Text = name;
-            if (map != null && index >= 0 && index < map.StringsTable.Count)
-                textBox1.Text = map.StringsTable[index];
+            Reload(index);
+        }
+
+        public void Reload(int index)
+        {
+            textBox1.Text = map != null && index >= 0 && index < map.StringsTable.Count ? map.StringsTable[index] : "";
         }
 
         public string ReturnName()
