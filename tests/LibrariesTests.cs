@@ -85,7 +85,7 @@ namespace Engineer.Tests
         {
             string tests = AppDomain.CurrentDomain.BaseDirectory;
             string config = Path.GetFileName(Path.GetDirectoryName(tests.TrimEnd(Path.DirectorySeparatorChar)));
-            string folder = Path.Combine(tests, "..", "..", "..", "..", "001_Cartographer", "Engineer", "bin", config, "net48", "Librarys");
+            string folder = Path.Combine(tests, "..", "..", "..", "..", "Engineer", "bin", config, "net48", "Librarys");
             LibraryManager.LibraryManager manager = new LibraryManager.LibraryManager();
             manager.Library.Add(folder);
             return manager.Library.Single(l => l.TagType == "scnr" && l.LibraryName == name);
