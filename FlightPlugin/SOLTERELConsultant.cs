@@ -25,7 +25,7 @@ public class SOLTERELConsultant : PartModule {
 	public virtual void RegisterConsultant(BaseEventData d){
 		// The event data must hold a ConsultantManager under the key "Manager", as the
 		// controller's getConsultants sets it.
-		ConsultantManager manager = (ConsultantManager)d.Get<ConsultantManager> ("Manager");
+		ConsultantManager manager = d.Get<ConsultantManager> ("Manager");
 		// Consultants are keyed by display name. An empty name or a repeated name is refused, so
 		// the first one with a given name wins.
 		if (manager.Register (this)) {
