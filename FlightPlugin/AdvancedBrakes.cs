@@ -27,7 +27,7 @@ public class AdvancedBrakes : PartModule {
 	public bool taxiAssist = true;
 	[KSPField]
 	public double taxiAssistSpeed = 25;
-	private LandingGear g;
+	private LandingGear gear;
 	float brakeTorque;
 
 	[KSPEvent(guiActive = true, guiName = "Enable ABS")]
@@ -56,8 +56,8 @@ public class AdvancedBrakes : PartModule {
 		parking = false;
 		setGuiEvents ();
 		Debug.Log ("parking off");
-		// Releasing the park brake writes to the collider directly, and this needs g to be set.
-		g.wheelCollider.brakeTorque = 0;
+		// Releasing the park brake writes to the collider directly, and this needs gear to be set.
+		gear.wheelCollider.brakeTorque = 0;
 	}
 
 	[KSPEvent(guiActive = true, guiName="Enable Taxi Assist")]
@@ -111,9 +111,9 @@ public class AdvancedBrakes : PartModule {
 
 	public override void OnFixedUpdate(){
 		base.OnFixedUpdate ();
-		// Non-gear parts leave g null, and the checks on g below skip the brake logic for them.
-		if (!g && part is LandingGear) {
-			g = part as LandingGear;
+		// Non-gear parts leave gear null, and the checks on gear below skip the brake logic for them.
+		if (!gear && part is LandingGear) {
+			gear = part as LandingGear;
 		}
 		//this is where the magic happens
 		//regardless of the ship control mode, if we are on the ground and have pressed the brake key
@@ -122,9 +122,9 @@ public class AdvancedBrakes : PartModule {
 			//need to hold either alt key while pressing the brake key
 			//otherwise any time the user decends you have brakes
 			if (Input.GetKey (KeyCode.RightAlt) || Input.GetKey (KeyCode.LeftAlt)) {
-				// g.brakeKey is read without a null check, so on a non-gear part pressing Alt
+				// gear.brakeKey is read without a null check, so on a non-gear part pressing Alt
 				// throws here.
-				if (Input.GetKey (g.brakeKey)) {
+				if (Input.GetKey (gear.brakeKey)) {
 					Debug.Log ("turn brakes on");
 					parkOn ();
 				}
@@ -138,13 +138,13 @@ public class AdvancedBrakes : PartModule {
 		 * 		else turn the brakes on full
 		 * this mode is explicit and not dependent on ABS being enabled/disabled
 		 **/
-		if (parking && g) {
+		if (parking && gear) {
 			// Any throttle above 10% releases the parking brake. Below that it holds the full
 			// stock torque every physics tick.
 			if (FlightInputHandler.state.mainThrottle > 0.1f) {
 				parkOff ();
 			} else {
-				g.wheelCollider.brakeTorque = brakeTorque;
+				gear.wheelCollider.brakeTorque = brakeTorque;
 			}
 		}
 		/**
@@ -157,34 +157,34 @@ public class AdvancedBrakes : PartModule {
 		 * 		
 		 * 		if TaxiAssist is enabled and speed is slow then check and assist the user in corners
 		 **/
-		if (vessel.isActiveVessel && g && vessel.checkGroundContact ()) {
+		if (vessel.isActiveVessel && gear && vessel.checkGroundContact ()) {
 			// Only the x axis of the vessel's angular momentum is used as the wheel-slip signal.
 			float angmom = vessel.angularMomentum.x;
 			//setup the brake assist
 			if (!disable && angmom > lowTolerance) {
 				//if it has gone within range of high just set the brakes to 0 unlocking the wheel
 				if (angmom > highTolerance) {
-					g.BrakeTorque = 0;
+					gear.BrakeTorque = 0;
 				} else {
 					//otherwise apply a simple torque difference "fuzzy" type logic lerp between high and low using the angular momentum
-					g.BrakeTorque = Mathf.Lerp (brakeTorque, 0, (angmom - lowTolerance) / (highTolerance - lowTolerance));
+					gear.BrakeTorque = Mathf.Lerp (brakeTorque, 0, (angmom - lowTolerance) / (highTolerance - lowTolerance));
 				}
 			} else {
 				//these wheels are unsafe... we don't want to lock on to them yet so setting the torque to default emulates that
-				g.BrakeTorque = brakeTorque;
+				gear.BrakeTorque = brakeTorque;
 			}
 			//check for the speed and user input to add some extra turning power while breaking
 			if (taxiAssist && !disable && vessel.srf_velocity.magnitude < taxiAssistSpeed) {
 				//reference the part offset and user input here to just brake the correct wheels
 				//this is mostly for enjoyment but might be nice to have for people who play with RealWheels and
 				//are use to steering slowly and braking when parking
-				if (g.orgPos.x > 0.1 && FlightInputHandler.state.yaw > 0.25) {
+				if (gear.orgPos.x > 0.1 && FlightInputHandler.state.yaw > 0.25) {
 					Debug.Log ("taxi assist right");
 					// This writes the current brake torque straight to the collider on the wheel
 					// inside the turn.
-					g.wheelCollider.brakeTorque = g.BrakeTorque;
-				} else if (g.orgPos.x < -0.1 && FlightInputHandler.state.yaw < -0.25) {
-					g.wheelCollider.brakeTorque = g.BrakeTorque;
+					gear.wheelCollider.brakeTorque = gear.BrakeTorque;
+				} else if (gear.orgPos.x < -0.1 && FlightInputHandler.state.yaw < -0.25) {
+					gear.wheelCollider.brakeTorque = gear.BrakeTorque;
 					Debug.Log ("taxi assist left");
 				}
 			}
@@ -198,7 +198,7 @@ public class AdvancedBrakes : PartModule {
 		//lookup the wheel collider component and toggle the brakes
 		//otherwise hide the gui because none of this will work
 		if (part is LandingGear) {
-			g = part as LandingGear;
+			gear = part as LandingGear;
 		} else {
 			// The taxi events are hidden too: toggling them would show the ABS and parking events again.
 			Events ["absDisable"].active = false;
@@ -212,7 +212,7 @@ public class AdvancedBrakes : PartModule {
 		}
 		//I need to use this a lot so I getting the normal break torque lets me reference it without having to loop up is from the suspension component
 		//all that jazz... works fine every time
-		brakeTorque = g.BrakeTorque;
+		brakeTorque = gear.BrakeTorque;
 		//single message for logging to remember that it ought to have the brakes toggled
 		//so if people lose them, they know they should still have them
 		Debug.Log ("abs breaks start");
