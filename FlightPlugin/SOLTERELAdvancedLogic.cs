@@ -150,14 +150,14 @@ public class SOLTERELAdvancedLogic : SOLTERELConsultant {
 
 				// This is effective exhaust velocity. With a mass flow of zero the result is
 				// Infinity or NaN.
-				float isp = (s.getStage (i).thrust + s.getStage (i).airthrust) / masspersecond;
-				Debug.Log ("Isp: " + isp);
-				// This is the rocket equation. For example, isp 3000 with total 10 and fuel 4
+				float exhaustVelocity = (s.getStage (i).thrust + s.getStage (i).airthrust) / masspersecond;
+				Debug.Log ("Isp: " + exhaustVelocity);
+				// This is the rocket equation. For example, exhaust velocity 3000 with total 10 and fuel 4
 				// gives 3000 × ln(10/6), about 1532.
-				float deltaV = isp * Mathf.Log (s.getStage (i).totalWeight / (s.getStage (i).totalWeight - tankmass));
+				float deltaV = exhaustVelocity * Mathf.Log (s.getStage (i).totalWeight / (s.getStage (i).totalWeight - tankmass));
 				Debug.Log ("deltaV: " + deltaV);
 				// The stored Isp is in seconds, the velocity divided by Kerbin gravity.
-				s.getStage (i).Isp = isp / ShipData.KerbinGravity;
+				s.getStage (i).Isp = exhaustVelocity / ShipData.KerbinGravity;
 				s.getStage (i).deltaV = deltaV;
 				tankmass = 0;
 				fuelsum = 0;
