@@ -106,19 +106,19 @@ public class SOLTERELAdvancedLogic : SOLTERELConsultant {
 	 */
 	public override void AnalizeShip (ShipData s)
 	{
-		float tankmass = 0;
+		float fuelMassSum = 0;
 		float fuelsum = 0;
 		for (int i = 0; i < s.Count (); i++) {
 			// Fuel mass and units add up across stages that have no engine, until a stage with
 			// thrust uses them and the sums reset.
-			tankmass += s.getStage (i).fuelMass;
+			fuelMassSum += s.getStage (i).fuelMass;
 			fuelsum += s.getStage (i).fuel;
 			if (s.getStage (i).thrust > 0 || s.getStage (i).airthrust > 0) {
-				Debug.Log ("fuelMass: " + tankmass);
+				Debug.Log ("fuelMass: " + fuelMassSum);
 				Debug.Log ("fuel: " + fuelsum);
 				// Density is fuel mass per fuel unit. For example, 4 mass over 800 units gives
 				// 0.005, and with no fuel it falls back to 0.
-				float fuelDensity = fuelsum > 0 ? tankmass / fuelsum : 0;
+				float fuelDensity = fuelsum > 0 ? fuelMassSum / fuelsum : 0;
 				Debug.Log ("fueldensity: " + fuelDensity);
 				float totalconsumption = 0;
 				if (s.getStage (i).partlist.ContainsKey ("LiquidEngine")) {
@@ -138,9 +138,9 @@ public class SOLTERELAdvancedLogic : SOLTERELConsultant {
 				if (s.getStage (i).partlist.ContainsKey ("SolidRocket")) {
 					foreach (Part p in s.getStage(i).partlist["SolidRocket"]) {
 						// Solid boosters carry their own fuel, so their propellant mass is added
-						// both to tankmass and to the mass flow.
+						// both to fuelMassSum and to the mass flow.
 						float fuelMass = (p as SolidRocket).mass - (p as SolidRocket).dryMass;
-						tankmass += fuelMass;
+						fuelMassSum += fuelMass;
 						masspersecond += (p as SolidRocket).fuelConsumption * (fuelMass / (p as SolidRocket).internalFuel);
 					}
 				}
@@ -154,12 +154,12 @@ public class SOLTERELAdvancedLogic : SOLTERELConsultant {
 				Debug.Log ("Isp: " + exhaustVelocity);
 				// This is the rocket equation. For example, exhaust velocity 3000 with total 10 and fuel 4
 				// gives 3000 × ln(10/6), about 1532.
-				float deltaV = exhaustVelocity * Mathf.Log (s.getStage (i).totalWeight / (s.getStage (i).totalWeight - tankmass));
+				float deltaV = exhaustVelocity * Mathf.Log (s.getStage (i).totalWeight / (s.getStage (i).totalWeight - fuelMassSum));
 				Debug.Log ("deltaV: " + deltaV);
 				// The stored Isp is in seconds, the velocity divided by Kerbin gravity.
 				s.getStage (i).Isp = exhaustVelocity / ShipData.KerbinGravity;
 				s.getStage (i).deltaV = deltaV;
-				tankmass = 0;
+				fuelMassSum = 0;
 				fuelsum = 0;
 			}
 		}
