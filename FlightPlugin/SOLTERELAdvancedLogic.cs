@@ -15,8 +15,8 @@ public class SOLTERELAdvancedLogic : SOLTERELConsultant {
 
 	public override void DisplayUI (ShipData s)
 	{
-		GUIStyle s2 = new GUIStyle (GUI.skin.label);
-		s2.alignment = TextAnchor.LowerRight;
+		GUIStyle style = new GUIStyle (GUI.skin.label);
+		style.alignment = TextAnchor.LowerRight;
 		GUILayout.BeginVertical ();
 		GUILayout.BeginHorizontal ();
 		GUILayout.Label ("                Thrust to Weight Ratios");
@@ -38,30 +38,30 @@ public class SOLTERELAdvancedLogic : SOLTERELConsultant {
 		for (int i = 0; i < s.Count (); i++) {
 			if (s.getStage (i).thrust > 0 || s.getStage (i).airthrust > 0) {
 				if (s.getStage (i).thrust != 0f && s.getStage (i).airthrust != 0f) {
-					s2.normal.textColor = Color.yellow;
+					style.normal.textColor = Color.yellow;
 				} else if (s.getStage (i).airthrust != 0f) {
-					s2.normal.textColor = Color.green;
+					style.normal.textColor = Color.green;
 				} else {
-					s2.normal.textColor = Color.white;
+					style.normal.textColor = Color.white;
 				}
 				// This is weight in the game's mass units, not a force. For example, thrust 200
 				// over mass 10 gives 20, and 20 / 9.8068 is about 2.04.
-				float temp =  (s.getStage (i).thrust + s.getStage(i).airthrust) / s.getStage (i).totalWeight;
-				float temp2 = temp / ShipData.KerbinGravity;
-				GUILayout.Label (temp2.ToString ("0.##"), s2);
+				float thrustPerMass =  (s.getStage (i).thrust + s.getStage(i).airthrust) / s.getStage (i).totalWeight;
+				float temp2 = thrustPerMass / ShipData.KerbinGravity;
+				GUILayout.Label (temp2.ToString ("0.##"), style);
 			}
 		}
 		GUILayout.EndVertical ();
-		s2.normal.textColor = Color.white;
+		style.normal.textColor = Color.white;
 		GUILayout.BeginVertical ();
 		GUILayout.Label ("Mun");
 		for (int i = 0; i < s.Count (); i++) {
 			if (s.getStage (i).thrust > 0 || s.getStage(i).airthrust > 0) {
 				// Mun and Minmus use rocket thrust only, leaving out airthrust, while Kerbin
 				// includes both.
-				float temp =  s.getStage (i).thrust / s.getStage (i).totalWeight;
-				float temp2 = temp / ShipData.MunGravity;
-				GUILayout.Label (temp2.ToString ("0.##"), s2);
+				float thrustPerMass =  s.getStage (i).thrust / s.getStage (i).totalWeight;
+				float temp2 = thrustPerMass / ShipData.MunGravity;
+				GUILayout.Label (temp2.ToString ("0.##"), style);
 			}
 		}
 		GUILayout.EndVertical ();
@@ -69,8 +69,8 @@ public class SOLTERELAdvancedLogic : SOLTERELConsultant {
 		GUILayout.Label ("Minmus");
 		for (int i = 0; i < s.Count (); i++) {
 			if (s.getStage (i).thrust > 0 || s.getStage(i).airthrust > 0) {
-				float temp =  s.getStage (i).thrust / s.getStage (i).totalWeight;
-				GUILayout.Label ((temp / ShipData.MinMusGravity).ToString ("0.##"), s2);
+				float thrustPerMass =  s.getStage (i).thrust / s.getStage (i).totalWeight;
+				GUILayout.Label ((thrustPerMass / ShipData.MinMusGravity).ToString ("0.##"), style);
 			}
 		}
 		GUILayout.EndVertical ();
