@@ -47,8 +47,7 @@ public class SOLTERELAdvancedLogic : SOLTERELConsultant {
 				// This is weight in the game's mass units, not a force. For example, thrust 200
 				// over mass 10 gives 20, and 20 / 9.8068 is about 2.04.
 				float thrustPerMass =  (s.getStage (i).thrust + s.getStage(i).airthrust) / s.getStage (i).totalWeight;
-				float temp2 = thrustPerMass / ShipData.KerbinGravity;
-				GUILayout.Label (temp2.ToString ("0.##"), style);
+				GUILayout.Label ((thrustPerMass / ShipData.KerbinGravity).ToString ("0.##"), style);
 			}
 		}
 		GUILayout.EndVertical ();
@@ -60,8 +59,7 @@ public class SOLTERELAdvancedLogic : SOLTERELConsultant {
 				// Mun and Minmus use rocket thrust only, leaving out airthrust, while Kerbin
 				// includes both.
 				float thrustPerMass =  s.getStage (i).thrust / s.getStage (i).totalWeight;
-				float temp2 = thrustPerMass / ShipData.MunGravity;
-				GUILayout.Label (temp2.ToString ("0.##"), style);
+				GUILayout.Label ((thrustPerMass / ShipData.MunGravity).ToString ("0.##"), style);
 			}
 		}
 		GUILayout.EndVertical ();
