@@ -43,14 +43,14 @@ public class ShipData {
 	int totalParts;
 	int maxStage;
 
-	List<StageData> shipInfo;
+	List<StageData> stages;
 
 	public ShipData(){
 		totalParts = 0;
 		totalWeight = 0;
 		totalCost = 0;
 		maxStage = -1;
-		shipInfo = new List<StageData> ();
+		stages = new List<StageData> ();
 	}
 
 	//stupid properties mean I dont have to calculate them each time I add or remove a part
@@ -80,7 +80,7 @@ public class ShipData {
 		totalCost = 0;
 		maxStage = -1;
 
-		foreach (StageData s in shipInfo) {
+		foreach (StageData s in stages) {
 			s.zero ();
 		}
 	}
@@ -112,9 +112,9 @@ public class ShipData {
 		if (maxStage < stage) {
 			maxStage = stage;
 		}
-		while (shipInfo.Count <= stage) {
-			shipInfo.Add (new StageData ());
+		while (stages.Count <= stage) {
+			stages.Add (new StageData ());
 		}
-		return shipInfo [stage];
+		return stages [stage];
 	}
 }
