@@ -13,10 +13,10 @@ public class Engineer : Part
 		// The module lookup is cached, so the scan over Modules runs only until a
 		// SOLTERELController has been found once.
 		if (!controller) {
-			foreach (PartModule p in Modules) {
-				if (p is SOLTERELController) {
+			foreach (PartModule module in Modules) {
+				if (module is SOLTERELController) {
 					print ("found controller");
-					controller = p as SOLTERELController;
+					controller = module as SOLTERELController;
 					break;
 				}
 			}
