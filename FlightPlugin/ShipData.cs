@@ -25,8 +25,8 @@ public class StageData
 
 	public void zero(){
 
-		// The int parts field sits in this float assignment chain; the compiler allows it only
-		// because the value assigned is the constant 0.
+		// The int parts field sits in this float assignment chain; the int 0 is converted to float
+		// for the float fields.
 		deltaV = Isp = tankweight = fuelMass = totalCost = totalWeight = rcs = airthrust = thrust = fuel = mass = cost = parts = 0;
 		partlist.Clear ();
 	}
