@@ -28,75 +28,75 @@ namespace Halo3Map.Tags
         /// </summary>
         public static H3Tag GetTag(string TagClass, TagType Type)
         {
-            H3Tag T=null;
+            H3Tag tag=null;
             if (Type == TagType.HardCoded)
-                T = GetHardCodedTag(TagClass);
+                tag = GetHardCodedTag(TagClass);
             else
-                T = GetPluginTag(TagClass);
+                tag = GetPluginTag(TagClass);
 
-            return T;
+            return tag;
         }
         /// <summary>
         /// Classes not listed here fall through the switch and yield null.
         /// </summary>
         static H3Tag GetHardCodedTag(string TagClass)
         {
-            H3Tag T = null;
+            H3Tag tag = null;
             switch(TagClass)
             {
                 case "bitm":
-                    T = new bitm();
+                    tag = new bitm();
                     break;
                 case "hlmt":
-                    T=new hlmt();
+                    tag=new hlmt();
                     break;
                 case "perf":
-                    T = new perf();
+                    tag = new perf();
                     break;
                 case "play":
-                    T = new play();
+                    tag = new play();
                     break;
                 case "sbsp":
-                    T = new sbsp();
+                    tag = new sbsp();
                     break;
                 case "scnr":
-                    T = new scnr();
+                    tag = new scnr();
                     break;
                 case "sily":
-                    T = new sily();
+                    tag = new sily();
                     break;
                 case "trak":
-                    T = new trak();
+                    tag = new trak();
                     break;
                 // This class name contains '!', which a C# type name cannot, so its layout type is
                 // ugh_.
                 case "ugh!":
-                    T = new ugh_();
+                    tag = new ugh_();
                     break;
                 case "weap":
-                    T = new weap();
+                    tag = new weap();
                     break;
                 case "zone":
-                    T = new zone();
+                    tag = new zone();
                     break;
                 case "colo":
-                    T = new colo();
+                    tag = new colo();
                     break;
             }
-            return T;
+            return tag;
         }
         static H3Tag GetPluginTag(string TagClass)
         {
             // Plugins are looked up as one source file per class, named after the class, in a
             // CSPlugins folder beside the executable.
-            string T = Application.StartupPath + @"\CSPlugins\";
-            string TF = T + TagClass + ".cs";
+            string pluginFolder = Application.StartupPath + @"\CSPlugins\";
+            string pluginFile = pluginFolder + TagClass + ".cs";
 
             // '<' and '>' are not allowed in Windows file names, so both become '_'. The same
             // mapped path is then given to the compiler.
-            if (!File.Exists(TF.Replace('<', '_').Replace('>', '_'))) return null;
+            if (!File.Exists(pluginFile.Replace('<', '_').Replace('>', '_'))) return null;
 
-            return pluginCompiler.CompileTagPlugin(TF.Replace('<', '_').Replace('>', '_'));
+            return pluginCompiler.CompileTagPlugin(pluginFile.Replace('<', '_').Replace('>', '_'));
         }
     }
 
