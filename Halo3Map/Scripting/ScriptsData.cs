@@ -16,7 +16,7 @@ namespace Halo3Map.Scripting
 
         public List<Scripts> scripts;
 
-        public List<ScriptSyntax> scryptsyntax;
+        public List<ScriptSyntax> scriptsyntax;
 
         #endregion
 
@@ -58,15 +58,15 @@ namespace Halo3Map.Scripting
                 scripts.Add(scriptdata);
             }
             br.BaseStream.Position = map.Index.Metas[8].Offset + 1188;
-            int scryptsyntaxCount = br.ReadInt32();
-            int scryptsyntaxOffset = br.ReadInt32() - map.Magic;
-            scryptsyntax = new List<ScriptSyntax>();
-            br.BaseStream.Position = scryptsyntaxOffset;
-            for (int syntax = 0; syntax < scryptsyntaxCount; syntax++)
+            int scriptsyntaxCount = br.ReadInt32();
+            int scriptsyntaxOffset = br.ReadInt32() - map.Magic;
+            scriptsyntax = new List<ScriptSyntax>();
+            br.BaseStream.Position = scriptsyntaxOffset;
+            for (int syntax = 0; syntax < scriptsyntaxCount; syntax++)
             {
-                ScriptSyntax scryptsyntaxdata = new ScriptSyntax();
-                scryptsyntaxdata.Read(br);
-                scryptsyntax.Add(scryptsyntaxdata);
+                ScriptSyntax scriptsyntaxdata = new ScriptSyntax();
+                scriptsyntaxdata.Read(br);
+                scriptsyntax.Add(scriptsyntaxdata);
             }
         }
 
