@@ -37,8 +37,8 @@ namespace Halo3Map.Scripting
             br.BaseStream.Position = map.Index.Metas[8].Offset + 992;
             int scriptextcount = br.ReadInt32();
             br.BaseStream.Position += 8;
-            int scriptoffset = br.ReadInt32() - map.Magic;
-            br.BaseStream.Position = scriptoffset;
+            int scriptextOffset = br.ReadInt32() - map.Magic;
+            br.BaseStream.Position = scriptextOffset;
             scripttable = new List<ScriptTable>();
             for (int scriptext = 0; scriptext < scriptextcount - 1; scriptext++)
             {
@@ -48,9 +48,9 @@ namespace Halo3Map.Scripting
             }
             br.BaseStream.Position = map.Index.Metas[8].Offset + 1012;
             int scriptcount = br.ReadInt32();
-            int scriptvodOffset = br.ReadInt32() - map.Magic;
+            int scriptsOffset = br.ReadInt32() - map.Magic;
             scripts = new List<Scripts>();
-            br.BaseStream.Position = scriptvodOffset;
+            br.BaseStream.Position = scriptsOffset;
             for (int script = 0; script < scriptcount; script++)
             {
                 Scripts scriptdata = new Scripts();
