@@ -16,8 +16,7 @@ namespace Engineer
             }
             else
             {
-                int newsize = paddingchunksize - mod;
-                return newsize;
+                return paddingchunksize - mod;
             }
         }
         public static string GetMapInfoFileName(string internalname, Map_Type type)
