@@ -23,10 +23,10 @@ namespace Halo3Map.IO
             isfile = true;
         }
 
-        public EndianIO(Stream memorystream, EndianType endianstyle)
+        public EndianIO(Stream stream, EndianType endianstyle)
         {
             endiantype = endianstyle;
-            s = memorystream;
+            s = stream;
         }
 
         public EndianIO(byte[] buffer, EndianType endianstyle)
