@@ -71,11 +71,11 @@ namespace Halo3Map.Map
             stringsTable.Read(header.string_count, io.In);
 
         }
-        public int FindIndexNumberByID(int Idt)
+        public int FindIndexNumberByID(int ident)
         {
             for (int i = 0; i < index.meta_count; i++)
             {
-                if (Idt == index.Metas[i].ident)
+                if (ident == index.Metas[i].ident)
                 {
                     return i;
                 }
