@@ -39,8 +39,8 @@ namespace Engineer
             else if (type == Map_Type.single_player)
             {
                 //single
-                string[] checkstr = internalname.Split('_');
-                check = AppSettings.Settings.MapFolder + "images\\c_" + checkstr[0] + ".blf";
+                string[] nameParts = internalname.Split('_');
+                check = AppSettings.Settings.MapFolder + "images\\c_" + nameParts[0] + ".blf";
                 if (File.Exists(check))
                     return check;
                 else
