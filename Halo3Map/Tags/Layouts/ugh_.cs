@@ -137,7 +137,7 @@ namespace Halo3Map.Tags.Layouts
 
             /// <summary>
             /// This nested type shares its name with the outer Unknown24, so inside Unknown84 the
-            /// name refers to this 0x48-byte layout, not the 0x14 one.
+            /// name refers to this 0x48-byte layout, not the 0x18 one.
             /// </summary>
             [Size(0x48)]
             public class Unknown24 : Chunk
