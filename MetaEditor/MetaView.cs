@@ -245,15 +245,15 @@ namespace MetaEditor
                     // An empty list gets an editor built from the name only, with no list or map.
                     // A non-empty list is passed in together with the map.
                     if(list.Count != 0){
-                    Controls.Reflexive refleixve = new Controls.Reflexive(list,Field.Name.Replace('_',' '), tag.Map);
-                    refleixve.Dock = DockStyle.Top;
-                    metaEditorPanel1.PanelControls.Add(refleixve);
+                    Controls.Reflexive reflexive = new Controls.Reflexive(list,Field.Name.Replace('_',' '), tag.Map);
+                    reflexive.Dock = DockStyle.Top;
+                    metaEditorPanel1.PanelControls.Add(reflexive);
                     metaEditorPanel1.PanelControls[metaEditorPanel1.PanelControls.Count - 1].BringToFront();
                     }
                     else{
-                       Controls.Reflexive refleixve = new Controls.Reflexive(Field.Name.Replace('_',' '));
-                       refleixve.Dock = DockStyle.Top;
-                       metaEditorPanel1.PanelControls.Add(refleixve);
+                       Controls.Reflexive reflexive = new Controls.Reflexive(Field.Name.Replace('_',' '));
+                       reflexive.Dock = DockStyle.Top;
+                       metaEditorPanel1.PanelControls.Add(reflexive);
                        metaEditorPanel1.PanelControls[metaEditorPanel1.PanelControls.Count - 1].BringToFront();
                     }
                 }
