@@ -328,11 +328,11 @@ namespace MetaEditor
                     }
                     else if (control.GetType() == typeof(Controls.String) && ((Controls.String)control).ReturnName() == Field.Name)
                     {
-                        if (((Controls.String)control).t == typeof(string))
+                        if (((Controls.String)control).type == typeof(string))
                             ((Controls.String)control).Reload((string)Field.GetValue(tag));
-                        else if (((Controls.String)control).t == typeof(char))
+                        else if (((Controls.String)control).type == typeof(char))
                             ((Controls.String)control).Reload((char)Field.GetValue(tag));
-                        else if (((Controls.String)control).t == typeof(char[]))
+                        else if (((Controls.String)control).type == typeof(char[]))
                             ((Controls.String)control).Reload((char[])Field.GetValue(tag));
                     }
                     else if (control.GetType() == typeof(Controls.Ident) && ((Controls.Ident)control).ReturnName() == Field.Name)
@@ -416,11 +416,11 @@ namespace MetaEditor
                     }
                     else if (control.GetType() == typeof(Controls.String) && ((Controls.String)control).ReturnName() == Field.Name)
                     {
-                        if (((Controls.String)control).t == typeof(string))
+                        if (((Controls.String)control).type == typeof(string))
                             Field.SetValue(tag, ((Controls.String)control).ReturnStringValue());
-                        else if (((Controls.String)control).t == typeof(char))
+                        else if (((Controls.String)control).type == typeof(char))
                             Field.SetValue(tag, ((Controls.String)control).ReturnCharValue());
-                        else if (((Controls.String)control).t == typeof(char[]))
+                        else if (((Controls.String)control).type == typeof(char[]))
                             Field.SetValue(tag, ((Controls.String)control).ReturnCharArrayValue());
                     }
                     else if (control.GetType() == typeof(Controls.Ident) && ((Controls.Ident)control).ReturnName() == Field.Name)

@@ -400,11 +400,11 @@ namespace MetaEditor.Controls
                     }
                     else if (c.GetType() == typeof(String) && ((String)c).ReturnName() == f.Name)
                     {
-                        if (((String)c).t == typeof(string))
+                        if (((String)c).type == typeof(string))
                             ((String)c).Reload((string)f.GetValue(list[chunk]));
-                        else if (((String)c).t == typeof(char))
+                        else if (((String)c).type == typeof(char))
                             ((String)c).Reload((char)f.GetValue(list[chunk]));
-                        else if (((String)c).t == typeof(char[]))
+                        else if (((String)c).type == typeof(char[]))
                             ((String)c).Reload((char[])f.GetValue(list[chunk]));
                     }
                     else if (c.GetType() == typeof(Ident) && ((Ident)c).ReturnName() == f.Name)
@@ -474,11 +474,11 @@ namespace MetaEditor.Controls
                     }
                     else if (c.GetType() == typeof(String) && ((String)c).ReturnName() == f.Name)
                     {
-                        if (((String)c).t == typeof(string))
+                        if (((String)c).type == typeof(string))
                             f.SetValue(list[chunk], ((String)c).ReturnStringValue());
-                        else if (((String)c).t == typeof(char))
+                        else if (((String)c).type == typeof(char))
                             f.SetValue(list[chunk], ((String)c).ReturnCharValue());
-                        else if (((String)c).t == typeof(char[]))
+                        else if (((String)c).type == typeof(char[]))
                             f.SetValue(list[chunk], ((String)c).ReturnCharArrayValue());
                     }
                     else if (c.GetType() == typeof(Ident) && ((Ident)c).ReturnName() == f.Name)

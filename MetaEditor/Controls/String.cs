@@ -16,7 +16,7 @@ namespace MetaEditor.Controls
         /// <summary>
         /// The type of the value the input was built from: string, char or char[].
         /// </summary>
-        public Type t;
+        public Type type;
 
         /// <summary>
         /// For char[], the array loaded: given back as it was while its text is not edited, else
@@ -73,7 +73,7 @@ namespace MetaEditor.Controls
         public String(string value, string name)
         {
             InitializeComponent();
-            t = typeof(string);
+            type = typeof(string);
             label1.Text = name;
             Reload(value);
         }
@@ -84,7 +84,7 @@ namespace MetaEditor.Controls
         public String(char value, string name)
         {
             InitializeComponent();
-            t = typeof(char);
+            type = typeof(char);
             label1.Text = name;
             textBox1.MaxLength = 1;
             Reload(value);
@@ -96,7 +96,7 @@ namespace MetaEditor.Controls
         public String(char[] value, string name)
         {
             InitializeComponent();
-            t = typeof(char[]);
+            type = typeof(char[]);
             label1.Text = name;
             Reload(value);
         }
