@@ -122,8 +122,8 @@ namespace MetaEditor.Controls
             InitializeComponent();
             list = l;
             label1.Text = name;
-            for (int b = 0; b < l.Count; b++)
-                cmbChunkSelect.Items.Add("Chunk # " + b);
+            for (int i = 0; i < l.Count; i++)
+                cmbChunkSelect.Items.Add("Chunk # " + i);
         }
 
         public Reflexive(string name)
@@ -145,8 +145,8 @@ namespace MetaEditor.Controls
             int selected = this.cmbChunkSelect.SelectedIndex;
             this.cmbChunkSelect.Text = "";
             this.cmbChunkSelect.Items.Clear();
-            for (int a = 0; a < l.Count; a++)
-                cmbChunkSelect.Items.Add("Chunk # " + a);
+            for (int i = 0; i < l.Count; i++)
+                cmbChunkSelect.Items.Add("Chunk # " + i);
             if (selected != -1 && l.Count > 0)
             {
                 this.Enabled = true;
@@ -177,11 +177,11 @@ namespace MetaEditor.Controls
 
             // Only public instance fields get an input. Fields of any type not tested below are
             // skipped.
-            System.Reflection.FieldInfo[] b = list[chunk].GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            System.Reflection.FieldInfo[] fields = list[chunk].GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
             // Each input is docked Top and then brought to the front. Docking is laid out from the
             // back of the z-order, so inputs stack top to bottom in the order GetFields returns
             // the fields.
-            foreach (System.Reflection.FieldInfo f in b)
+            foreach (System.Reflection.FieldInfo f in fields)
             {
 
                 if (f.FieldType == typeof(byte))
@@ -308,20 +308,20 @@ namespace MetaEditor.Controls
 
                 else if (f.FieldType == typeof(Halo3Map.Data.StringID))
                 {
-                    Halo3Map.Data.StringID d = (Halo3Map.Data.StringID)f.GetValue(list[chunk]);
+                    Halo3Map.Data.StringID stringId = (Halo3Map.Data.StringID)f.GetValue(list[chunk]);
 
                     // Only the index is handed over, together with map, so the input can resolve
                     // it.
-                    MetaEditor.Controls.StringID c = new MetaEditor.Controls.StringID(d.Index, f.Name, map);
+                    MetaEditor.Controls.StringID c = new MetaEditor.Controls.StringID(stringId.Index, f.Name, map);
                     c.Dock = DockStyle.Top;
                     panel2.Controls.Add(c);
                     panel2.Controls[panel2.Controls.Count - 1].BringToFront();
                 }
                 else if (f.FieldType == typeof(TagReference))
                 {
-                    Halo3Map.Data.TagReference d = (TagReference)f.GetValue(list[chunk]);
+                    Halo3Map.Data.TagReference reference = (TagReference)f.GetValue(list[chunk]);
 
-                    MetaEditor.Controls.Ident c = new MetaEditor.Controls.Ident(d.Ident, f.Name, map);
+                    MetaEditor.Controls.Ident c = new MetaEditor.Controls.Ident(reference.Ident, f.Name, map);
                     c.Dock = DockStyle.Top;
                     panel2.Controls.Add(c);
                     panel2.Controls[panel2.Controls.Count - 1].BringToFront();
@@ -331,11 +331,11 @@ namespace MetaEditor.Controls
                 {
                     // The field holds the nested block's records. The child panel builds its own
                     // inputs when a record is picked in it.
-                    IList s = (IList)f.GetValue(list[chunk]);
+                    IList records = (IList)f.GetValue(list[chunk]);
 
-                    MetaEditor.Controls.Reflexive n = new MetaEditor.Controls.Reflexive(s, f.Name, map);
-                    n.Dock = DockStyle.Top;
-                    panel2.Controls.Add(n);
+                    MetaEditor.Controls.Reflexive nested = new MetaEditor.Controls.Reflexive(records, f.Name, map);
+                    nested.Dock = DockStyle.Top;
+                    panel2.Controls.Add(nested);
                     panel2.Controls[panel2.Controls.Count - 1].BringToFront();
                 }
 
@@ -351,8 +351,8 @@ namespace MetaEditor.Controls
         /// </summary>
         public void LoadChunk(int chunk)
         {
-            System.Reflection.FieldInfo[] b = list[chunk].GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
-            foreach (System.Reflection.FieldInfo f in b)
+            System.Reflection.FieldInfo[] fields = list[chunk].GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            foreach (System.Reflection.FieldInfo f in fields)
             {
                 foreach (Control c in panel2.Controls)
                 {
@@ -447,8 +447,8 @@ namespace MetaEditor.Controls
         /// </summary>
         private void Save(int chunk)
         {
-            System.Reflection.FieldInfo[] b = list[chunk].GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
-            foreach (System.Reflection.FieldInfo f in b)
+            System.Reflection.FieldInfo[] fields = list[chunk].GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            foreach (System.Reflection.FieldInfo f in fields)
             {
                 foreach (Control c in panel2.Controls)
                 {
