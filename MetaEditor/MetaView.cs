@@ -222,8 +222,8 @@ namespace MetaEditor
                 {
                     // The string id editor is given only the index plus the map, not the StringID
                     // value itself.
-                    StringID T = (StringID)Field.GetValue(tag);
-                    Controls.StringID stringid = new Controls.StringID(T.Index,Field.Name.Replace('_', ' '), tag.Map);
+                    StringID id = (StringID)Field.GetValue(tag);
+                    Controls.StringID stringid = new Controls.StringID(id.Index,Field.Name.Replace('_', ' '), tag.Map);
                     stringid.Dock = DockStyle.Top;
                     metaEditorPanel1.PanelControls.Add(stringid);
                     metaEditorPanel1.PanelControls[metaEditorPanel1.PanelControls.Count - 1].BringToFront();
@@ -231,8 +231,8 @@ namespace MetaEditor
                 else if (Field.FieldType == typeof(TagReference))
                 {
                     // The tag reference editor is given only the Ident plus the map.
-                    TagReference T = (TagReference)Field.GetValue(tag);
-                    Controls.Ident ident = new Controls.Ident(T.Ident,Field.Name.Replace('_', ' '), tag.Map);
+                    TagReference reference = (TagReference)Field.GetValue(tag);
+                    Controls.Ident ident = new Controls.Ident(reference.Ident,Field.Name.Replace('_', ' '), tag.Map);
                     ident.Dock = DockStyle.Top;
                     metaEditorPanel1.PanelControls.Add(ident);
                     metaEditorPanel1.PanelControls[metaEditorPanel1.PanelControls.Count - 1].BringToFront();
