@@ -337,15 +337,13 @@ namespace MetaEditor
                     }
                     else if (control.GetType() == typeof(Controls.Ident) && ((Controls.Ident)control).ReturnName() == Field.Name)
                     {
-                        TagReference T = (TagReference)Field.GetValue(tag);
-                        ((Controls.Ident)control).Reload(T.Ident);
+                        ((Controls.Ident)control).Reload(((TagReference)Field.GetValue(tag)).Ident);
                     }
                     else if (control.GetType() == typeof(Controls.StringID) && ((Controls.StringID)control).ReturnName() == Field.Name)
                         ((Controls.StringID)control).Reload(((StringID)Field.GetValue(tag)).Index);
                     else if (control.GetType() == typeof(Controls.Reflexive) && ((Controls.Reflexive)control).ReturnName() == Field.Name)
                     {
-                        System.Collections.IList list = (System.Collections.IList)Field.GetValue(tag);
-                        ((Controls.Reflexive)control).Reload(list);
+                        ((Controls.Reflexive)control).Reload((System.Collections.IList)Field.GetValue(tag));
                     }
                 }
             }

@@ -409,8 +409,7 @@ namespace MetaEditor.Controls
                     }
                     else if (c.GetType() == typeof(Ident) && ((Ident)c).ReturnName() == f.Name)
                     {
-                        Halo3Map.Data.TagReference value = (TagReference)f.GetValue(list[chunk]);
-                        ((Ident)c).Reload(value.Ident);
+                        ((Ident)c).Reload(((TagReference)f.GetValue(list[chunk])).Ident);
                     }
                     else if (c.GetType() == typeof(StringID) && ((StringID)c).ReturnName() == f.Name)
                         ((StringID)c).Reload(((Halo3Map.Data.StringID)f.GetValue(list[chunk])).Index);
@@ -418,8 +417,7 @@ namespace MetaEditor.Controls
                     {
                         // The nested panel gets the new record's list and resets its own
                         // selection.
-                        System.Collections.IList value = (IList)f.GetValue(list[chunk]);
-                        ((Reflexive)c).Reload(value);
+                        ((Reflexive)c).Reload((IList)f.GetValue(list[chunk]));
                     }
                 }
             }
