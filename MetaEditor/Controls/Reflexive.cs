@@ -387,8 +387,6 @@ namespace MetaEditor.Controls
                     }
                     else if (c.GetType() == typeof(Enum) && ((Enum)c).ReturnName() == f.Name)
                     {
-                        System.Type t = System.Enum.GetUnderlyingType(f.FieldType);
-
                         if (((Enum)c).type == typeof(byte))
                             ((Enum)c).Reload((System.Byte)f.GetValue(list[chunk]), System.Enum.GetNames(f.FieldType));
                         else if (((Enum)c).type == typeof(Int16))
