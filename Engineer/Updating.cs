@@ -59,7 +59,7 @@ namespace Engineer
         #endregion
 
         #region "Functions"
-        public static bool isUpdateAvaiable(UpdateInfo ui, double CurrentVersion)
+        public static bool isUpdateAvailable(UpdateInfo ui, double CurrentVersion)
         {
             if (ui.UpdateVersion > CurrentVersion)
                 return true;

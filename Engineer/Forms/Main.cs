@@ -261,7 +261,7 @@ namespace Engineer.Forms
                 if (!Quiet) MessageBox.Show(this, "The update check failed: " + ex.Message, "Updates");
                 return;
             }
-            if (!Updating.isUpdateAvaiable(info, ProgramVersion))
+            if (!Updating.isUpdateAvailable(info, ProgramVersion))
             {
                 statusLabel.Text = "No update available";
                 if (!Quiet) MessageBox.Show(this, "You have the latest version.", "Updates");
