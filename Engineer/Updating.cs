@@ -136,8 +136,7 @@ namespace Engineer
 
         public static void PerformCleanup()
         {
-            DirectoryInfo di = new DirectoryInfo(Application.StartupPath);
-            PerformCleanup(di);
+            PerformCleanup(new DirectoryInfo(Application.StartupPath));
         }
         public static void PerformCleanup(DirectoryInfo di)
         {
@@ -145,8 +144,7 @@ namespace Engineer
                 PerformCleanup(dirs);
             foreach (FileInfo fi in di.GetFiles())
             {
-                string ext = fi.Extension;
-                if (ext == ".old")
+                if (fi.Extension == ".old")
                 {
                     fi.Delete();
                 }
