@@ -41,7 +41,7 @@ namespace Engineer.Forms
                 "Title name: " + info.TitleName,
                 "Can resign: " + saveInfo.CanResign,
                 "Remote path: " + saveInfo.CalculatedRemotePath };
-            pictureBoxThumbnail.Image = info.ThumnailImage;
+            pictureBoxThumbnail.Image = info.ThumbnailImage;
         }
 
         public void ExtractHeader(string OutLocation)

@@ -47,7 +47,7 @@ namespace Engineer.Xbox
             public string DisplayName;
             public string Description;
             public string TitleName;
-            public Image ThumnailImage;
+            public Image ThumbnailImage;
         }
 
         EndianIO io;
@@ -115,10 +115,10 @@ namespace Engineer.Xbox
             if (ThumbnailLen < 0 || ThumbnailLen > 40960 - 0x171A)
                 throw new InvalidDataException("Thumbnail length is outside the package header.");
             io.SeekTo(0x171A);
-            MemoryStream Thumnail = new MemoryStream(io.In.ReadBytes(ThumbnailLen));
+            MemoryStream Thumbnail = new MemoryStream(io.In.ReadBytes(ThumbnailLen));
             // Keep this MemoryStream open: GDI+ needs the source stream for as long as the Image
             // is used.
-            saveGameInfo.ThumnailImage = Image.FromStream(Thumnail);
+            saveGameInfo.ThumbnailImage = Image.FromStream(Thumbnail);
         }
 
         string BytesToHexString(byte[] Buffer)
