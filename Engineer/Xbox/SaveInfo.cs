@@ -123,12 +123,12 @@ namespace Engineer.Xbox
 
         string BytesToHexString(byte[] Buffer)
         {
-            string Temp = "";
+            string Hex = "";
             for (int i = 0; i < Buffer.Length; i++)
             {
-                Temp += Buffer[i].ToString("X2");
+                Hex += Buffer[i].ToString("X2");
             }
-            return Temp;
+            return Hex;
         }
 
         public void SplitHeader(string OutLocation)
