@@ -12,7 +12,7 @@ namespace Cartographer.Scripts
         public string name;
 
         private static string[] types = new String[] { "" };
-        public static string GetType(int i, string[] types)
+        public static string GetName(int i, string[] types)
         {
             if (i >= 0 && i < types.Length)
                 return types[i];
@@ -37,9 +37,9 @@ namespace Cartographer.Scripts
             // Only the exact runtime type selects a table, so a further subclass of ScriptType or
             // ValueType gets "UNKNOWN" here and -1 in the string constructor.
             if (this.GetType() == typeof(ScriptType))
-                name = GetType(i, ScriptType.types);
+                name = GetName(i, ScriptType.types);
             else if (this.GetType() == typeof(ValueType))
-                name = GetType(i, ValueType.types);
+                name = GetName(i, ValueType.types);
             else
                 name = "UNKNOWN";
         }
