@@ -42,9 +42,9 @@ namespace Cartographer.Scripts
 	    {
 	    	public SortType method;
 			
-		    public Sorter(SortType blah)
+		    public Sorter(SortType method)
 		    {
-		    	method = blah;
+		    	this.method = method;
 		    }
 		    public int Compare(BaseClass x, BaseClass y)
 		    {
