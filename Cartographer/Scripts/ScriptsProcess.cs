@@ -101,14 +101,14 @@ namespace Cartographer.Scripts
         {
           List<ValueType> variableValueTypes = new List<ValueType>();
           SyntaxChunk cur = child;
-          String scriptHeader = cur.cmd.text;
+          String commandName = cur.cmd.text;
           for (int i = 0; i < childCount - 1; i++)
           {
             cur = cur.sibling;
             variableValueTypes.Add(new ValueType(cur.valueType.number));
           }
 
-          ScriptDatabase.Add(identity, scriptHeader, valueType.number, variableValueTypes);
+          ScriptDatabase.Add(identity, commandName, valueType.number, variableValueTypes);
         }
 
         script.indent = script.indent.Substring(1);
