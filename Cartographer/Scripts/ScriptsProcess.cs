@@ -136,23 +136,19 @@ namespace Cartographer.Scripts
               break;
 
             case 5:
-              Boolean valBool = BitConverter.ToBoolean(value, 3);
-              cmd.text = valBool.ToString();
+              cmd.text = BitConverter.ToBoolean(value, 3).ToString();
               break;
 
             case 6:
-              Single valReal = BitConverter.ToSingle(value, 0);
-              cmd.text = valReal.ToString();
+              cmd.text = BitConverter.ToSingle(value, 0).ToString();
               break;
 
             case 7:
-              Int16 valShort = BitConverter.ToInt16(value, 2);
-              cmd.text = valShort.ToString();
+              cmd.text = BitConverter.ToInt16(value, 2).ToString();
               break;
 
             case 8:
-              Int32 valLong = BitConverter.ToInt32(value, 0);
-              cmd.text = valLong.ToString();
+              cmd.text = BitConverter.ToInt32(value, 0).ToString();
               break;
           }
         }
@@ -330,9 +326,7 @@ namespace Cartographer.Scripts
           {
             for (int k = 0; k < cmd.discoveredParams[j].Count; k++)
             {
-              ValueType val = cmd.discoveredParams[j][k];
-              String valString = '<' + val.name + "> ";
-              text += valString;
+              text += '<' + cmd.discoveredParams[j][k].name + "> ";
             }
           }
         }
