@@ -252,7 +252,7 @@ namespace Engineer.Tests
             Assert.Equal("(script startup s\n    (begin \n     (print a b) \n     (wait) \n     (print b)\n    )\n)", script.scriptText);
 
             Command print = ScriptDatabase.discovered.db.Single(c => c.identity == 300);
-            Assert.Equal("print", print.str);
+            Assert.Equal("print", print.name);
             Assert.Equal(new[] { "void", "bool" }, print.returnTypes.Select(t => t.name));
             Assert.Equal(new[] { "ai ai", "stringid" }, print.discoveredParams.Select(p => string.Join(" ", p.Select(t => t.name))));
             ScriptDatabase.discovered.Sort();

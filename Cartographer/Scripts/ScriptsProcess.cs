@@ -309,7 +309,7 @@ namespace Cartographer.Scripts
       {
         Command cmd = discovered.db[i];
 
-        String text = cmd.identity + "\t" + cmd.str;
+        String text = cmd.identity + "\t" + cmd.name;
         // Writes one line per index up to the longer of the two lists. The missing side is left
         // blank after the tab.
         Int32 count = cmd.discoveredParams.Count > cmd.returnTypes.Count ? cmd.discoveredParams.Count : cmd.returnTypes.Count;
@@ -446,14 +446,14 @@ namespace Cartographer.Scripts
   public class Command
   {
     public Int32 identity;
-    public String str;
+    public String name;
     public List<ValueType> returnTypes;
     public List<List<ValueType>> discoveredParams;
 
-    public Command(Int32 identity, String str)
+    public Command(Int32 identity, String name)
     {
       this.identity = identity;
-      this.str = str;
+      this.name = name;
       returnTypes = new List<ValueType>();
       discoveredParams = new List<List<ValueType>>();
     }
