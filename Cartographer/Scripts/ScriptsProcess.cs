@@ -265,9 +265,9 @@ namespace Cartographer.Scripts
       discovered = new DiscoveredCommands();
       cmdDatabase = new CommandDatabase();
     }
-    public static void Add(Int32 number, String str, Byte[] value)
+    public static void Add(Int32 number, String text, Byte[] value)
     {
-      valueTypes.Add(number, str, value);
+      valueTypes.Add(number, text, value);
     }
 
     public static void Add(Int32 identity, String cmd, Int32 returnType, List<ValueType> children)
@@ -286,7 +286,7 @@ namespace Cartographer.Scripts
 
       for (int i = 0; i < valueTypes.db.Count; i++)
       {
-        String text = valueTypes.db[i].num + "\t" + valueTypes.db[i].str + "\t\t0x";
+        String text = valueTypes.db[i].num + "\t" + valueTypes.db[i].text + "\t\t0x";
         // The stored array is the same one the chunk holds, so it is reversed back after printing.
         // Each value needs at least 4 bytes.
         Array.Reverse(valueTypes.db[i].value);
@@ -348,9 +348,9 @@ namespace Cartographer.Scripts
     {
       db = new List<ValueType>();
     }
-    public void Add(Int32 number, String str, Byte[] value)
+    public void Add(Int32 number, String text, Byte[] value)
     {
-      db.Add(new ValueType(number, str, value));
+      db.Add(new ValueType(number, text, value));
     }
     public void Sort()
     {
@@ -367,7 +367,7 @@ namespace Cartographer.Scripts
       {
         if (x.num == y.num)
         {
-          if (x.str == y.str)
+          if (x.text == y.text)
           {
             for (int i = 0; i < 4; i++)
             {
@@ -375,7 +375,7 @@ namespace Cartographer.Scripts
             }
             return 0;
           }
-          else return x.str.CompareTo(y.str);
+          else return x.text.CompareTo(y.text);
         }
         else return x.num.CompareTo(y.num);
       }
@@ -383,13 +383,13 @@ namespace Cartographer.Scripts
     public class ValueType
     {
       public Int32 num;
-      public String str;
+      public String text;
       public Byte[] value;
 
-      public ValueType(Int32 number, String str, Byte[] value)
+      public ValueType(Int32 number, String text, Byte[] value)
       {
         num = number;
-        this.str = str;
+        this.text = text;
         this.value = value;
       }
     }
